@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class Bullet2 : BulletBase {
+
+    /// <summary>
+    /// Activates after base initialization, so a pooled bullet becomes visible only once its state
+    /// is reset.
+    /// </summary>
+    public override void Initialize()
+    {
+        base.Initialize();
+        this.gameObject.SetActive(true);
+    }
+
+    protected override void ColliderTakeDamage(Collider collider, ITakeDamage takeDamage)
+    {
+        base.ColliderTakeDamage(collider, takeDamage);//데미지를 주고 자동으로 SetActive(false)를 해주는 부분을 실행함
+
+        // Deactivates only on these three tags, so other colliders are still damaged without
+        // stopping this bullet.
+        if (collider.gameObject.tag.Equals("Enemy") || collider.gameObject.tag.Equals("Wall") || collider.gameObject.tag.Equals("Boss"))
+        {
+            this.gameObject.SetActive(false); //일반 적또는 보스 벽과 충돌시 삭제 
+        }
+    }
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty singleton component, created lazily through ShareInstance.
+/// </summary>
+public class CtripManager : MonoSingleton<CtripManager> {
+	
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// How many of one material the player owns. The amount is in num, and the material is identified
+/// by st_id.
+/// </summary>
+[Table(tableName = TableName.dy_material, database = DataBaseName.dynamicdb)]
+public class DyMaterial
+{
+    [Column(columnName = "id", columnType = ColumnType.INTEGER, PrimaryKey = true)]
+    public int id { get; set; }
+
+    [Column(columnName = "num", columnType = ColumnType.INTEGER)]
+    public int num { get; set; }
+
+    [Column(columnName = "st_id", columnType = ColumnType.INTEGER)]
+    public int st_id { get; set; }
+}
