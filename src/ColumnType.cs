@@ -1,0 +1,9 @@
+/// <summary>
+/// SQLite storage classes of the [Column] attributes.
+/// </summary>
+public enum ColumnType
+{
+    INTEGER,
+    TEXT,
+    REAL
+}

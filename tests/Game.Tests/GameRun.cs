@@ -1,0 +1,33 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Boots the game as the host does, on a fresh data folder; the engine is one process-wide loop,
+/// so tests run one at a time.
+/// </summary>
+public abstract class GameRun : IDisposable
+{
+    protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+    protected GameRun()
+    {
+        Directory.CreateDirectory(dataPath);
+    }
+
+    /// <summary>Boots and steps until the UI scene has loaded.</summary>
+    protected void Boot()
+    {
+        Scenes.Boot(dataPath);
+        EngineLoop.Run(1);
+    }
+
+    public virtual void Dispose()
+    {
+        EngineLoop.Reset(dataPath);
+        try { Directory.Delete(dataPath, true); } catch (IOException) { }
+    }
+}
