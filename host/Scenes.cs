@@ -14,6 +14,7 @@ public static class Scenes
         EngineLoop.Scenes[Start] = () =>
         {
             new GameObject("StartUp", typeof(StartUp));
+            new GameObject("DataBaseUpdateManager", typeof(DataBaseUpdateManager));
         };
         EngineLoop.Scenes["UI"] = () =>
         {
