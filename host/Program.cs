@@ -95,5 +95,11 @@ public static class Program
         foreach (Transform child in t) Print(child, depth + 1);
     }
 
-    static string Describe(GameObject go) => string.Empty;
+    static string Describe(GameObject go)
+    {
+        UILabel label = go.GetComponent<UILabel>();
+        if (label != null) return ": " + label.text;
+        UISprite sprite = go.GetComponent<UISprite>();
+        return sprite != null ? " [" + sprite.spriteName + "]" : string.Empty;
+    }
 }

@@ -18,10 +18,35 @@ public static class Scenes
         };
         EngineLoop.Scenes["UI"] = () =>
         {
-            GameObject uiRoot = new GameObject("UI Root");
-            uiRoot.layer = LayerMask.NameToLayer("UI");
-            new GameObject("Popup Root").transform.SetParent(uiRoot.transform, false);
+            UIRoot();
+            new GameObject("UIManager", typeof(UIManager));
         };
+    }
+
+    /// <summary>
+    /// "UI Root" (one unit a pixel of a 720-high screen) with its UI camera, "Popup Root" and the
+    /// UI pool.
+    /// </summary>
+    public static GameObject UIRoot()
+    {
+        int ui = LayerMask.NameToLayer("UI");
+        GameObject uiRoot = new GameObject("UI Root");
+        uiRoot.layer = ui;
+        uiRoot.transform.localScale = Vector3.one * (2f / Screen.height);
+        GameObject camera = new GameObject("Camera", typeof(Camera), typeof(UICamera));
+        camera.layer = ui;
+        camera.transform.SetParent(uiRoot.transform, false);
+        camera.transform.localPosition = new Vector3(0, 0, -1000);
+        Camera uiCamera = camera.GetComponent<Camera>();
+        uiCamera.orthographic = true;
+        uiCamera.orthographicSize = 1;
+        uiCamera.cullingMask = 1 << ui;
+        uiCamera.depth = 1;
+        GameObject popupRoot = new GameObject("Popup Root");
+        popupRoot.layer = ui;
+        popupRoot.transform.SetParent(uiRoot.transform, false);
+        NGUITools.AddChild(uiRoot, Resources.Load<GameObject>("UIPool")).name = "UIPool";
+        return uiRoot;
     }
 
     /// <summary>A fresh run on this data folder, loading the start scene in the first frame.</summary>

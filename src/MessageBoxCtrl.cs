@@ -8,7 +8,7 @@ public class MessageBoxCtrl : GameCtrlBase
     private System.Action OnOkBtn;
     private System.Action OnCloseBtn;
 
-    private static void ShowUp(string msg)
+    public static void ShowUp(string msg)
     {
         // Only one message box exists at a time: opening a new one closes the previous one.
         if (instance)

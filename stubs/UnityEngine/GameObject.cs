@@ -174,8 +174,11 @@ namespace UnityEngine
             {
                 if (enabledField == value) return;
                 enabledField = value;
-                if (this is MonoBehaviour mb && gameObject.activeInHierarchy && mb.awoken)
+                if (this is MonoBehaviour mb && gameObject.activeInHierarchy && mb.awoken && mb.live != value)
+                {
+                    mb.live = value;
                     Messages.Send(mb, value ? "OnEnable" : "OnDisable", null);
+                }
             }
         }
         public bool isActiveAndEnabled => enabledField && gameObject.activeInHierarchy;
