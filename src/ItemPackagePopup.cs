@@ -38,9 +38,9 @@ public class ItemPackagePopup : GameCtrlBase
                 {
                     onPurchase ();
                 }
-                // Cleared so the close callback does not run after a completed purchase.
-                onClose = null;
             });
+            // Cleared so the close callback does not run after a completed purchase.
+            onClose = null;
             // Closes right away while the reward popup stays open, so onPurchase fires later from
             // the reward popup.
             Close();
