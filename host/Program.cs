@@ -60,7 +60,7 @@ public static class Program
                     if (target == null) return true;
                     Collider box = target.GetComponentInChildren<Collider>();
                     Vector3 point = box != null ? box.bounds.center : target.transform.position;
-                    Camera camera = Camera.allCameras.FirstOrDefault(c => (c.cullingMask & 1 << target.layer) != 0) ?? Camera.main;
+                    Camera camera = Camera.allCameras.OrderBy(c => c != Camera.main).FirstOrDefault(c => (c.cullingMask & 1 << target.layer) != 0) ?? Camera.main;
                     Input.Click(camera.WorldToScreenPoint(point));
                     EngineLoop.Step();
                     break;
@@ -98,7 +98,7 @@ public static class Program
     static string Describe(GameObject go)
     {
         UILabel label = go.GetComponent<UILabel>();
-        if (label != null) return ": " + label.text;
+        if (label != null) return ": " + label.text.Replace("\n", " / ");
         UISprite sprite = go.GetComponent<UISprite>();
         return sprite != null ? " [" + sprite.spriteName + "]" : string.Empty;
     }

@@ -15,11 +15,16 @@ public static class Scenes
         {
             new GameObject("StartUp", typeof(StartUp));
             new GameObject("DataBaseUpdateManager", typeof(DataBaseUpdateManager));
+            new GameObject("ADManager", typeof(ADManager));
         };
         EngineLoop.Scenes["UI"] = () =>
         {
             UIRoot();
-            new GameObject("UIManager", typeof(UIManager));
+            GameObject map3D = new GameObject("3DMap", typeof(Camera));
+            map3D.tag = "MainCamera";
+            map3D.GetComponent<Camera>().cullingMask = ~(1 << LayerMask.NameToLayer("UI"));
+            GameObject manager = new GameObject("UIManager", typeof(UIManager));
+            manager.GetComponent<UIManager>().Map3D = map3D;
         };
     }
 

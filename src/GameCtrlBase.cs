@@ -21,8 +21,8 @@ public class GameCtrlBase : MonoBehaviour
 
         /// <summary>
         /// A string is a label's text or a sprite's name; a number a label's text, a filled
-        /// sprite's fill amount or else a widget's width; a bool repositions a grid; a Color colours
-        /// the widget; a vector places it; a Material (or null) sets the renderer's material.
+        /// sprite's fill amount or else a widget's width; a Color colours
+        /// the widget; a vector places it; a bool repositions a grid, or turns a button on or off; a Material (or null) sets the renderer's material.
         /// </summary>
         public void Set(object value)
         {
@@ -42,9 +42,11 @@ public class GameCtrlBase : MonoBehaviour
                     else if (target is UISprite filled && filled.type == UISprite.Type.Filled) filled.fillAmount = number;
                     else if (widget != null) widget.width = (int)number;
                     break;
-                case bool _:
+                case bool on:
                     UIGrid grid = target.GetComponent<UIGrid>();
+                    Collider button = target.GetComponent<Collider>();
                     if (grid != null) grid.Reposition();
+                    else if (button != null) button.enabled = on;
                     break;
                 case Color color:
                     if (widget != null) widget.color = color;

@@ -56,6 +56,8 @@ public class MainMenuUIManager: GameCtrlBase
         UpdateReminderState();
         // 更新首冲奖励状态
         UpdateFirstCharge();
+        // 宝箱
+        UpdateChest();
 
         // 播放插屏广告
         if (UIManager.adEnable)

@@ -119,10 +119,13 @@ public class Story : GameCtrlBase
                 waitTime = 1.5f;
                 StartCoroutine(StoryTextAnimaiton(storyText[step - 1]));
                 break;
-            // Last step only shows the final picture and sets no waitTime, so the next button
-            // stays hidden.
+            // Last step shows the final picture; the next tap after it ends the story.
             case 11:
                 openningTexture[step - 1].SetActive(true);
+                waitTime = 1f;
+                break;
+            default:
+                Close();
                 break;
         }
     }

@@ -90,6 +90,7 @@ public class UIManager : MonoBehaviour
     void Awake()
     {
         instance = this;
+        currentCommonPanel = null;
         playerInfo = LocalDataService.GetPlayerInfo();
         uiRoot = GameObject.Find("UI Root");
         popupRoot = GameObject.Find("Popup Root");
@@ -104,10 +105,35 @@ public class UIManager : MonoBehaviour
         QualitySettings.shadows = playerInfo.shadow ? ShadowQuality.HardOnly : ShadowQuality.Disable;
     }
 
+    /// <summary>
+    /// Builds the 3D map, then opens the main menu straight away when coming back from a level;
+    /// otherwise the logo, after the opening story for a player who never reached the main menu.
+    /// </summary>
     void Start()
     {
         GameAudioManager.PlayBGM("bgm_ui");
+        Map3DManager.ShowMap3D();
+        if (dontNeedLogo)
+        {
+            OpenMainMenu();
+        }
+        else if (playerInfo.lastLoginDay == 0)
+        {
+            Story.ShowStory(true, () => Logo.ShowLogo());
+        }
+        else
+        {
+            Logo.ShowLogo();
+        }
+    }
+
+    /// <summary>
+    /// The main menu with the top bar over it.
+    /// </summary>
+    public static void OpenMainMenu()
+    {
         currentCommonPanel = CommonUIManager.OpenCommonPanel(uiRoot);
+        ChangePanel(MainMenuUIManager.OpenMainMenuPanel(uiRoot));
     }
 
     /// <summary>

@@ -25,6 +25,20 @@ public abstract class GameRun : IDisposable
         EngineLoop.Run(1);
     }
 
+    /// <summary>Boots straight into the main menu with its top bar, as coming back from a level does.</summary>
+    protected void BootToMainMenu()
+    {
+        UIManager.dontNeedLogo = true;
+        try
+        {
+            Boot();
+        }
+        finally
+        {
+            UIManager.dontNeedLogo = false;
+        }
+    }
+
     public virtual void Dispose()
     {
         EngineLoop.Reset(dataPath);

@@ -48,7 +48,7 @@ public class StoreTests : GameRun
     [Fact]
     public void StoreOpensOnEachTabWithItsItemsFromStPurchase()
     {
-        Boot();
+        BootToMainMenu();
         StoreUIManager store = OpenStore();
         EngineLoop.Step();
 
@@ -75,7 +75,7 @@ public class StoreTests : GameRun
     [Fact]
     public void DiamondAndCoinPurchasesChargeAndGrantOrShowNotEnough()
     {
-        Boot();
+        BootToMainMenu();
         StoreUIManager store = OpenStore();
         PlayerInfo before = LocalDataService.GetPlayerInfo();
         int material = LocalDataService.GetDyMaterialByStId(1).num;
@@ -107,7 +107,7 @@ public class StoreTests : GameRun
     [Fact]
     public void RmbPurchaseGrantsOnlyOnAPaidAnswerAndAddsThePriceToChargemoney()
     {
-        Boot();
+        BootToMainMenu();
         StoreUIManager store = OpenStore();
         string saved = Saved();
         StoreItem diamonds60 = Item(store, "moneyGrid", 3);
@@ -131,7 +131,7 @@ public class StoreTests : GameRun
     [Fact]
     public void EachPopupOpensAndOnTheUnpaidAnswerGrantsNothing()
     {
-        Boot();
+        BootToMainMenu();
         int called = 0;
         Action done = () => called++;
         VipPopup.ShowVipPopup(done);
@@ -165,7 +165,7 @@ public class StoreTests : GameRun
     [Fact]
     public void PaidPopupsGrantTheirBundlesAndRaiseChargemoney()
     {
-        Boot();
+        BootToMainMenu();
         BillingSDK.AnswerPaid = true;
         int called = 0;
         bool closed = false;
@@ -205,7 +205,7 @@ public class StoreTests : GameRun
     [Fact]
     public void StoreAtGuideStep29ShowsStep30WhichIsSavedWhenTappedAway()
     {
-        Boot();
+        BootToMainMenu();
         OpenStore();
         Assert.Null(GameObject.Find("GuidePanel"));
         UIManager.playerInfo.uiguidestep = 29;

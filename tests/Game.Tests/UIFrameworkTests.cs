@@ -12,7 +12,7 @@ public class UIFrameworkTests : GameRun
     [Fact]
     public void SettingsFromTheTopBarToggleMusicAndSoundInTheSavedPlayerAndCloseAfterTheirTween()
     {
-        Boot();
+        BootToMainMenu();
         UIManager.currentCommonPanel.OpenSetting();
         SettingUIManager settings = GameObject.Find("SettingPanel").GetComponent<SettingUIManager>();
 
@@ -38,7 +38,7 @@ public class UIFrameworkTests : GameRun
     [Fact]
     public void RewardPopupGrantsEachKindOfRewardAndRunsOnCloseWhenClosed()
     {
-        Boot();
+        BootToMainMenu();
         PlayerInfo before = LocalDataService.GetPlayerInfo();
         int cards = LocalDataService.GetDyRoleByStId(1).card;
         int material = LocalDataService.GetDyMaterialByStId(2).num;
@@ -69,7 +69,7 @@ public class UIFrameworkTests : GameRun
     [Fact]
     public void MessageBoxShowsOneMessageAtATimeAndItsOkButtonRunsTheCallback()
     {
-        Boot();
+        BootToMainMenu();
         bool ok = false;
         MessageBoxCtrl.ShowUp("first");
         MessageBoxCtrl.ShowUp("金币不足!", () => ok = true);
@@ -86,7 +86,7 @@ public class UIFrameworkTests : GameRun
     [Fact]
     public void PooledFlashGoesBackToTheUIPoolAndIsReused()
     {
-        Boot();
+        BootToMainMenu();
         Transform flash = UIManager.uiPool.Spawn("Effect_Flash");
         flash.GetComponent<Effect_Flash>().Build();
         EngineLoop.Run(0.3f);
@@ -101,7 +101,7 @@ public class UIFrameworkTests : GameRun
     [Fact]
     public void ElementSetShowsEachKindOfValueOnItsTarget()
     {
-        Boot();
+        BootToMainMenu();
         GameObject panel = new GameObject("Panel");
         GameCtrlBase ctrl = panel.AddComponent<GameCtrlBase>();
         UILabel label = Child(panel, "label").AddComponent<UILabel>();
@@ -141,7 +141,7 @@ public class UIFrameworkTests : GameRun
     [Fact]
     public void SpComesBackOneEveryIntervalUpToTheCap()
     {
-        Boot();
+        BootToMainMenu();
         UIManager.playerInfo.sp = 10;
         DateTime now = DateTime.Now;
         UIManager.playerInfo.lastRestoreSpTime = now.AddSeconds(-CommonUIManager.SpRestoreSeconds * 3 - 20).ToString();
