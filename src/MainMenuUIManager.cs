@@ -805,26 +805,39 @@ public class MainMenuUIManager: GameCtrlBase
 
     public void OpenGiftPackagePopup()
     {
+        GameAudioManager.PlayBGM("ui_click");
+        GiftPackagePopup.OpenGiftPackagePopup("限时礼包", OnStoreBackToMainMenu);
     }
 
     public void OpenCharacterUnlockPopup()
     {
+        GameAudioManager.PlayBGM("ui_click");
+        CharacterUnlockPopup.OpenCharacterUnlockPopup(OnStoreBackToMainMenu);
     }
 
     public void OpenVipPopup()
     {
+        GameAudioManager.PlayBGM("ui_click");
+        VipPopup.ShowVipPopup(OnStoreBackToMainMenu);
     }
 
     public void OpenDarkWarriorPopup()
     {
+        GameAudioManager.PlayBGM("ui_click");
+        ItemPackagePopup.OpenItemPackagePopup("超值道具礼包", OnStoreBackToMainMenu, null);
     }
 
+    // GiftPopup's two offers: product 8 grants sp, product 12 its hero bundle.
     public void OpenGiftPopup1()
     {
+        GameAudioManager.PlayBGM("ui_click");
+        GiftPopup.ShowGiftPopup("体力礼包: 体力x150", 8, OnStoreBackToMainMenu);
     }
 
     public void OpenGiftPopup2()
     {
+        GameAudioManager.PlayBGM("ui_click");
+        GiftPopup.ShowGiftPopup("英雄礼包: 英雄2 + 英雄4", 12, OnStoreBackToMainMenu);
     }
 
     public void UnlockRole()
