@@ -76,7 +76,7 @@ public class CameraFollow : MonoBehaviour
     {
         // The camera moves only while a player exists and the game is running, so shake and focus
         // easing also pause otherwise.
-        if (PlayerController.curPlayer != null && LevelManager.Instance.GameState == EnumData.GameState.Running)
+        if (PlayerController.curPlayer != null && LevelManager.Instance.GameState == Game_State_Enum.S_Play)
         {
             if (LevelManager.Instance.GameType == Game_Type_Enum.ForceMoving)
             {

@@ -53,13 +53,13 @@ public class Enemy2 : EnemySpeicalAI
         // body from acting or being hit before despawn.
         gameObject.layer = LayerMask.NameToLayer("Object");
         (enemyFlyAI.m_EnemyControll.MAnimator as Animator).enabled = false;
-        (enemyFlyAI.m_EnemyControll as EnemyController).enabled = false;
+        (enemyFlyAI.m_EnemyControll as EnemyControll).enabled = false;
         LevelManager.Instance.enemies.Remove(enemyFlyAI.m_EnemyAIData);
 
         LevelManager.Instance.sceneCamera.StartShake(0.1f, 0.1f);
 
         Transform exp = UIManager.enemySpawnPool.Spawn("Effect_Explosion");
-        exp.GetComponent<ExplosionEffect>().Build(enemyFlyAI.m_EnemyAIData.DataAttack * 2);
+        exp.GetComponent<ExplosionEffect>().Build(enemyFlyAI.m_EnemyAIData.DataAttack * 2, 1f, false);
         exp.transform.position = new Vector3(transform.position.x, transform.position.y, 0f);
 
         // Forced battles count this kill here; without it their kill list would never empty.

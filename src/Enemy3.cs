@@ -54,12 +54,12 @@ public class Enemy3 : EnemySpeicalAI
         }
         gameObject.layer = LayerMask.NameToLayer("Object");
         (enemyGroundAI.m_EnemyControll.MAnimator as Animator).enabled = false;
-        (enemyGroundAI.m_EnemyControll as EnemyController).enabled = false;
+        (enemyGroundAI.m_EnemyControll as EnemyControll).enabled = false;
         LevelManager.Instance.enemies.Remove(enemyGroundAI.m_EnemyAIData);
 
         Transform bigExp = UIManager.enemySpawnPool.Spawn("Effect_Enemy3Explosion");
         // Built with zero damage, so the blast is only a visual.
-        bigExp.GetComponent<ExplosionEffect>().Build(0);
+        bigExp.GetComponent<ExplosionEffect>().Build(0, 1f, false);
         bigExp.transform.position = transform.position + Vector3.up * 0.5f;
 
         // Reports the kill to any active forced battle so the battle can end.

@@ -332,10 +332,9 @@ public class EnemyAIData : MonoBehaviour
         {
             return Data.MaxHp;
         }
-        // Writes Hp, not MaxHp.
         set
         {
-            Data.Hp = value;
+            Data.MaxHp = value;
         }
     }
 

@@ -288,7 +288,7 @@ public class MainGameUIManager : GameCtrlBase
     /// Shows the boss bar on first call or when needUpdate is set; bossId 0 takes icon and name
     /// from the current map.
     /// </summary>
-    public void UpdateBossHp(int bossId, bool needUpdate = false)
+    public void UpdateBossHp(int bossId = 0, bool needUpdate = false)
     {
         if (LevelManager.Instance.GameState != Game_State_Enum.S_Play && LevelManager.Instance.GameState != Game_State_Enum.S_Pause) return;
         if (!this["boss"].target.gameObject.activeSelf || needUpdate)
@@ -710,6 +710,7 @@ public class MainGameUIManager : GameCtrlBase
         temporaryBuffStartTime = Time.time;
         temporaryBuffTotalTime = time;
         temporaryBuffContent = content;
+        needUpdateTemporaryBuff = true;
     }
     /// <summary>
     /// Called each frame; removes the buff label once its time is up and rebuilds it when

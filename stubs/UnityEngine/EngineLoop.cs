@@ -49,10 +49,18 @@ namespace UnityEngine
         }
 
         public static IEnumerable<GameObject> Roots() => roots.ToArray();
+        /// <summary>Bumped whenever objects appear, move, change activation or go: the cache below is rebuilt then.</summary>
+        internal static int version;
+        static int cachedVersion = -1;
+        static List<GameObject> cachedObjects = new List<GameObject>();
+
         public static IEnumerable<GameObject> AllObjects()
         {
+            if (cachedVersion == version) return cachedObjects;
             var list = new List<GameObject>();
-            foreach (GameObject r in roots.ToArray()) Walk(r.transform, list);
+            foreach (GameObject r in roots) Walk(r.transform, list);
+            cachedObjects = list;
+            cachedVersion = version;
             return list;
         }
         static void Walk(Transform t, List<GameObject> list)
@@ -65,6 +73,7 @@ namespace UnityEngine
         /// <summary>Puts a new object (or copy) into the scene and wakes its active part.</summary>
         internal static void Register(GameObject go)
         {
+            version++;
             if (go.transform.parent == null && !roots.Contains(go))
             {
                 go.inScene = true;
@@ -76,6 +85,7 @@ namespace UnityEngine
 
         internal static void ParentChanged(GameObject go, bool wasRoot)
         {
+            version++;
             if (wasRoot) roots.Remove(go);
             if (go.transform.parent == null && !go.isTemplate && !go.destroyed)
             {
@@ -109,6 +119,7 @@ namespace UnityEngine
 
         internal static void ActivationChanged(List<GameObject> before, List<GameObject> after)
         {
+            version++;
             foreach (GameObject g in before.Except(after))
                 foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToArray()) Sleep(mb);
             foreach (GameObject g in after.Except(before))
@@ -125,6 +136,7 @@ namespace UnityEngine
         internal static void DestroyNow(Object obj)
         {
             if (obj.destroyed) return;
+            version++;
             if (obj is GameObject go)
             {
                 foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);

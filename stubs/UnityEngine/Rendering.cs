@@ -42,6 +42,10 @@ namespace UnityEngine
         public void SetFloat(string property, float value) => properties[property] = value;
         public float GetFloat(string property) => properties.TryGetValue(property, out object v) && v is float f ? f : 0;
         public bool HasProperty(string property) => true;
+        public void SetTextureScale(string property, Vector2 scale) => properties[property + "_scale"] = scale;
+        public Vector2 GetTextureScale(string property) => properties.TryGetValue(property + "_scale", out object v) ? (Vector2)v : Vector2.one;
+        public void SetTextureOffset(string property, Vector2 offset) => properties[property + "_offset"] = offset;
+        public Vector2 GetTextureOffset(string property) => properties.TryGetValue(property + "_offset", out object v) ? (Vector2)v : Vector2.zero;
     }
 
     public class Renderer : Component

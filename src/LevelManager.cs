@@ -1,0 +1,241 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// The "Shooting2D" scene's manager: reads the level UIManager.gameData names, builds its layout
+/// (enemies under "Enemies" named "Prefab_mode_type", scene objects built from their names),
+/// spawns the chosen hero with its saved stats, opens the HUD, and ends the level: won when the
+/// boss dies (S_Win) or the hero reaches the escape, lost when the hero dies unrevived (S_Over);
+/// either way the result opens.
+/// </summary>
+public class LevelManager : MonoBehaviour
+{
+    public static LevelManager Instance;
+
+    public static bool gameIsOver;
+
+    public static bool gameIsBegin;
+
+    /// <summary>
+    /// The scene camera's root.
+    /// </summary>
+    public static GameObject cameraRoot;
+
+    public PLAY_MODE_ENUM MPlayMode;
+
+    public Game_State_Enum GameState;
+
+    /// <summary>
+    /// The hero's id (1-8).
+    /// </summary>
+    public int MPlayerType;
+
+    public int MCurrentLevel;
+
+    public Game_Type_Enum GameType;
+
+    public StMap stMap;
+
+    public List<EnemyAIData> enemies = new List<EnemyAIData>();
+
+    public List<int> puzzlePiece = new List<int>();
+
+    public List<string> collectionFound = new List<string>();
+
+    public List<bool> chestFound = new List<bool>();
+
+    public ForceBattleTrigger forceBattleTrigger;
+
+    public ForceBattleTrigger forceMovingBattlerTrigger;
+
+    public CameraFollow sceneCamera;
+
+    public LevelSceneManager sceneManager;
+
+    public BuffManager buffManager;
+
+    public EnemyAIData boss;
+
+    public Transform guideObjectPos;
+
+    public float StartTime;
+
+    /// <summary>
+    /// Seconds from the win to the result.
+    /// </summary>
+    public float WaitTimeWin;
+
+    private float winTime = -1f;
+
+    void Awake()
+    {
+        Instance = this;
+        gameIsOver = false;
+        gameIsBegin = false;
+        ForceBattleTrigger.isForceBattle = false;
+        MPlayMode = UIManager.gameData.GameMode;
+        MCurrentLevel = UIManager.gameData.CurrentLevel;
+        GameType = UIManager.gameData.gameType;
+        MPlayerType = UIManager.playerInfo.characterid;
+        stMap = LocalDataService.GetStMapById(MCurrentLevel);
+        UIManager.uiRoot = GameObject.Find("UI Root");
+        UIManager.popupRoot = GameObject.Find("Popup Root");
+        UIManager.uiPool = GameObject.Find("UIPool").GetComponent<SpawnPool>();
+        cameraRoot = GameObject.Find("CameraRoot");
+        sceneCamera = cameraRoot.GetComponentInChildren<CameraFollow>();
+        buffManager = GetComponent<BuffManager>();
+    }
+
+    void Start()
+    {
+        BuildLayout();
+        MainGameUIManager.OpenMainGamePanel(UIManager.uiRoot);
+        if (MCurrentLevel == 1)
+        {
+            GameGuideManager.OpenGuide(UIManager.uiRoot);
+        }
+        GameAudioManager.PlayBGM("bgm_game");
+        GameState = Game_State_Enum.S_Play;
+        StartTime = Time.time;
+        gameIsBegin = true;
+        DataRecorder.OnBegin(MCurrentLevel);
+    }
+
+    /// <summary>
+    /// The level's own layout "New/Level/LevelN" where it has one, else the shared one for its
+    /// kind ("Boss" on boss levels, "Normal" otherwise).
+    /// </summary>
+    private void BuildLayout()
+    {
+        GameObject prefab = Resources.Load<GameObject>("New/Level/Level" + MCurrentLevel)
+            ?? Resources.Load<GameObject>(stMap.bossID > 0 ? "New/Level/Boss" : "New/Level/Normal");
+        GameObject layout = Instantiate(prefab);
+        sceneManager = layout.GetComponent<LevelSceneManager>();
+        guideObjectPos = layout.transform.Find("GuidePos");
+
+        Transform enemyRoot = layout.transform.Find("Enemies");
+        if (enemyRoot != null)
+        {
+            foreach (Transform place in enemyRoot.Cast<Transform>().ToList())
+            {
+                string[] parts = place.name.Split('_');
+                Transform enemy = UIManager.enemySpawnPool.Spawn(parts[0], place.position, Quaternion.identity);
+                enemy.GetComponent<EnemySpeicalAI>().Init((Enemy_Speical_AI)int.Parse(parts[1]), (Enemy_Speical_AI_Type)int.Parse(parts[2]));
+            }
+        }
+        foreach (SceneObjectScriptableBase sceneObject in layout.GetComponentsInChildren<SceneObjectScriptableBase>())
+        {
+            SceneObjectBase fighter = sceneObject as SceneObjectBase;
+            if (fighter != null)
+            {
+                fighter.data.hp = stMap.turretHp;
+            }
+            sceneObject.Build(sceneObject.name.Split('_').Skip(1).ToArray());
+        }
+
+        string hero = "Pig" + MPlayerType;
+        Transform start = layout.transform.Find("PlayerStart");
+        GameObject player = Instantiate(Resources.Load<GameObject>("New/Player/" + hero + "/" + hero), start.position, Quaternion.identity);
+        player.GetComponent<PlayerController>().Build(LocalDataService.GetDyRoleByStId(MPlayerType));
+    }
+
+    void Update()
+    {
+        if (GameState == Game_State_Enum.S_Play && sceneManager != null && sceneManager.escape != null
+            && PlayerController.curPlayer != null && PlayerController.curPlayer.transform.position.x >= sceneManager.escape.transform.position.x)
+        {
+            GameState = Game_State_Enum.S_Win;
+            WaitTimeWin = 0.5f;
+        }
+        if (GameState == Game_State_Enum.S_Win && !gameIsOver)
+        {
+            if (winTime < 0f)
+            {
+                winTime = Time.time;
+                PlayerController.curPlayer.DoIdle();
+            }
+            if (Time.time - winTime >= WaitTimeWin)
+            {
+                Finish();
+                DataRecorder.OnComplete(MCurrentLevel);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The hero died and was not revived.
+    /// </summary>
+    public void Lose()
+    {
+        GameState = Game_State_Enum.S_Over;
+        Finish();
+        DataRecorder.OnFailed(MCurrentLevel);
+    }
+
+    private void Finish()
+    {
+        gameIsOver = true;
+        MainGameResultUIManager.OpenMainGameResultPanel(UIManager.uiRoot);
+    }
+
+    public int GetEnemyAttack(Enemy_Type_Enum index)
+    {
+        return stMap.enemyAttack * (index == Enemy_Type_Enum.E_Elite ? 2 : 1);
+    }
+
+    public int GetEnemyHp(Enemy_Type_Enum index)
+    {
+        return stMap.enemyHp * (index == Enemy_Type_Enum.E_Elite ? 2 : 1);
+    }
+
+    /// <summary>
+    /// Stops the level's time; isDead when the hero's death paused it.
+    /// </summary>
+    public void PauseGame(bool isDead = false)
+    {
+        GameState = Game_State_Enum.S_Pause;
+        Time.timeScale = 0f;
+    }
+
+    public void ResumeGame()
+    {
+        GameState = Game_State_Enum.S_Play;
+        Time.timeScale = 1f;
+    }
+
+    /// <summary>
+    /// Puts back everything the level took from the enemy and player pools.
+    /// </summary>
+    public void UnloadSpawnPool()
+    {
+        foreach (SpawnPool pool in new[] { UIManager.enemySpawnPool, UIManager.playerSpawnPool })
+        {
+            foreach (Transform spawned in pool.transform.Cast<Transform>().ToList())
+            {
+                if (pool.IsSpawned(spawned))
+                {
+                    pool.Despawn(spawned);
+                }
+            }
+        }
+    }
+
+    public SettleData GetResultData()
+    {
+        PlayerController player = PlayerController.curPlayer;
+        return new SettleData
+        {
+            Hp = player.DataHp,
+            PlayTime = Time.time - StartTime,
+            ComboMax = player.comboMax
+        };
+    }
+
+    public void CreateBoss(Boss_Type_Enum bossType, BossAIBase.Boss_Phase_Enum phase, BossAIBase.Boss_Direction_Enum direction, Vector3 position)
+    {
+        GameObject bossObject = Instantiate(Resources.Load<GameObject>(PathTool.GetPathByBossType(bossType)), position, Quaternion.identity);
+        bossObject.GetComponent<BossAIBase>().Build(phase, direction);
+        boss = bossObject.GetComponent<EnemyAIData>();
+    }
+}
