@@ -72,6 +72,8 @@ public static class Program
             case "screen":
                 GameObject root = GameObject.Find("UI Root");
                 if (root != null) Print(root.transform, 0);
+                foreach (GameObject actor in EngineLoop.AllObjects().Where(g => g.activeInHierarchy && (g.tag == "Player" || g.tag == "Enemy" || g.tag == "Boss")))
+                    Console.WriteLine(actor.tag + " " + actor.name + " at " + actor.transform.position);
                 break;
             default:
                 Console.WriteLine("? unknown command " + words[0]);

@@ -16,15 +16,29 @@ public static class Scenes
             new GameObject("StartUp", typeof(StartUp));
             new GameObject("DataBaseUpdateManager", typeof(DataBaseUpdateManager));
             new GameObject("ADManager", typeof(ADManager));
+            new GameObject("Exit", typeof(Exit));
         };
         EngineLoop.Scenes["UI"] = () =>
         {
             UIRoot();
-            GameObject map3D = new GameObject("3DMap", typeof(Camera));
-            map3D.tag = "MainCamera";
-            map3D.GetComponent<Camera>().cullingMask = ~(1 << LayerMask.NameToLayer("UI"));
+            GameObject map3D = new GameObject("3DMap");
+            GameObject camera = new GameObject("Camera", typeof(Camera));
+            camera.transform.SetParent(map3D.transform, false);
+            camera.tag = "MainCamera";
+            camera.GetComponent<Camera>().cullingMask = ~(1 << LayerMask.NameToLayer("UI"));
             GameObject manager = new GameObject("UIManager", typeof(UIManager));
             manager.GetComponent<UIManager>().Map3D = map3D;
+        };
+        EngineLoop.Scenes["Shooting2D"] = () =>
+        {
+            UIRoot();
+            Object.Instantiate(Resources.Load<GameObject>("New/Level/CameraRoot")).name = "CameraRoot";
+            new GameObject("LevelManager", typeof(BuffManager), typeof(FontCreate), typeof(LevelManager));
+        };
+        EngineLoop.Scenes["Loading"] = () =>
+        {
+            UIRoot();
+            new GameObject("Loading", typeof(Loading));
         };
     }
 

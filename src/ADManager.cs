@@ -18,47 +18,72 @@ public class ADManager : MonoBehaviour
         DontDestroyOnLoad(this);
     }
 
-    public static void PlayInterstitialAd(Action _onInterstitialAdPlayed, Action _onInterstitialAdCancel = null)
+    /// <summary>
+    /// Keeps the callbacks and asks the ad SDK for an interstitial; its answer comes back as a
+    /// message to this object.
+    /// </summary>
+    public static void PlayInterstitialAd(Action _onInterstitialAdPlayed = null, Action _onInterstitialAdCancel = null)
     {
+        onInterstitialAdPlayed = _onInterstitialAdPlayed;
+        onInterstitialAdCancel = _onInterstitialAdCancel;
+        AdSDK.ShowInterstitial();
     }
 
     /// <summary>
     /// Public instance methods so native plugin messages can call them by name; each checks for
-    /// null before invoking.
+    /// null before invoking, and an answer clears both callbacks of its ad so they run once.
     /// </summary>
     public void OnInterstitialAdPlayed()
     {
-        if (onInterstitialAdPlayed != null)
+        Action callback = onInterstitialAdPlayed;
+        onInterstitialAdPlayed = null;
+        onInterstitialAdCancel = null;
+        if (callback != null)
         {
-            onInterstitialAdPlayed();
+            callback();
         }
     }
 
     public void OnInterstitialAdCancel()
     {
-        if (onInterstitialAdCancel != null)
+        Action callback = onInterstitialAdCancel;
+        onInterstitialAdCancel = null;
+        onInterstitialAdPlayed = null;
+        if (callback != null)
         {
-            onInterstitialAdCancel();
+            callback();
         }
     }
 
+    /// <summary>
+    /// Keeps the callbacks and asks the ad SDK for a rewarded video.
+    /// </summary>
     public static void PlayVideoAd(Action _onVideoADPlayed, Action _onVideoADCancel = null)
     {
+        onVideoADPlayed = _onVideoADPlayed;
+        onVideoADCancel = _onVideoADCancel;
+        AdSDK.ShowVideo();
     }
 
     public void OnVideoADPlayed()
     {
-        if (onVideoADPlayed != null)
+        Action callback = onVideoADPlayed;
+        onVideoADPlayed = null;
+        onVideoADCancel = null;
+        if (callback != null)
         {
-            onVideoADPlayed();
+            callback();
         }
     }
 
     public void OnVideoADCancel()
     {
-        if (onVideoADCancel != null)
+        Action callback = onVideoADCancel;
+        onVideoADCancel = null;
+        onVideoADPlayed = null;
+        if (callback != null)
         {
-            onVideoADCancel();
+            callback();
         }
     }
 }

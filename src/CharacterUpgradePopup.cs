@@ -93,7 +93,23 @@ public class CharacterUpgradePopup : GameCtrlBase
 		}
 	}
 
+	/// <summary>
+	/// Offers the level cap for purchase; once paid this hero goes straight to level 40, keeping
+	/// its cards and coin.
+	/// </summary>
 	public void UpgradeToMax()
 	{
+		LevelMaxPopup.ShowLevelMaxPopup(stRole, dyRole, () =>
+		{
+			dyRole = LocalDataService.GetDyRoleByStId(stRole.id);
+			dyRole.level = 40;
+			MyTools.CalcRoleProperty(dyRole, UIManager.playerInfo);
+			LocalDataService.UpdateDyRole(dyRole);
+			OnUpgrade();
+			if (this)
+			{
+				Close();
+			}
+		});
 	}
 }

@@ -26,6 +26,7 @@ public class DataRecorder : MonoBehaviour
     /// </summary>
     public static void OnBegin(int level)
     {
+        Analytics.LevelBegin(level);
     }
 
     /// <summary>
@@ -33,6 +34,7 @@ public class DataRecorder : MonoBehaviour
     /// </summary>
     public static void OnComplete(int level)
     {
+        Analytics.LevelComplete(level);
     }
 
     /// <summary>
@@ -40,6 +42,7 @@ public class DataRecorder : MonoBehaviour
     /// </summary>
     public static void OnFailed(int level)
     {
+        Analytics.LevelFail(level);
     }
 
     /// <summary>
@@ -47,6 +50,7 @@ public class DataRecorder : MonoBehaviour
     /// </summary>
     public static void OnEvent(string panel)
     {
+        Analytics.Event(panel);
     }
 
     /// <summary>
@@ -54,5 +58,6 @@ public class DataRecorder : MonoBehaviour
     /// </summary>
     public static void OnReward(int num)
     {
+        Analytics.Reward(num);
     }
 }

@@ -22,7 +22,7 @@ public class GameCtrlBase : MonoBehaviour
         /// <summary>
         /// A string is a label's text or a sprite's name; a number a label's text, a filled
         /// sprite's fill amount or else a widget's width; a Color colours
-        /// the widget; a vector places it; a bool repositions a grid, or turns a button on or off; a Material (or null) sets the renderer's material.
+        /// the widget; a vector places it (a Vector3 turns a widget that has a rotation tween); a bool repositions a grid, or turns a button on or off; a Material (or null) sets the renderer's material.
         /// </summary>
         public void Set(object value)
         {
@@ -52,7 +52,8 @@ public class GameCtrlBase : MonoBehaviour
                     if (widget != null) widget.color = color;
                     break;
                 case Vector3 position:
-                    target.transform.localPosition = position;
+                    if (target.GetComponent<TweenRotation>() != null) target.transform.localEulerAngles = position;
+                    else target.transform.localPosition = position;
                     break;
                 case Vector2 place:
                     target.transform.localPosition = new Vector3(place.x, place.y, target.transform.localPosition.z);

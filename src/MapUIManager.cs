@@ -357,13 +357,25 @@ public class MapUIManager : GameCtrlBase
         this[string.Format("treasure{0}gained", int.Parse(index))].target.gameObject.SetActive(true);
     }
 
+    /// <summary>
+    /// The item bundle for sale; a purchase refreshes the item counts once its reward popup closes.
+    /// </summary>
     public void OpenItemPackagePopup()
     {
-
+        GameAudioManager.PlayBGM("ui_click");
+        ItemPackagePopup.OpenItemPackagePopup("超值道具礼包", UpdateItemCount, null);
     }
 
+    /// <summary>
+    /// index is the 1-based item from the button; after the ad one of that item is granted.
+    /// </summary>
     public void OpenFreeItemPopup(string index)
     {
-
+        GameAudioManager.PlayBGM("ui_click");
+        int item = int.Parse(index);
+        FreeItemPopup.OpenFreeItemPopup(item, () =>
+        {
+            GainRewardPopup.OpenGainRewardPopup(new Dictionary<int, int>() { { 36 + item, 1 } }, UpdateItemCount);
+        }, null);
     }
 }

@@ -46,7 +46,7 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
 
     public AudioSource runAudio;
 
-    public float jumpSpeed = 9f;
+    public float jumpSpeed = 7f;
 
     public float slashSpeed = 15f;
 

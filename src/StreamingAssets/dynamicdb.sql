@@ -55,7 +55,7 @@ CREATE TABLE dy_role (
     extraCri INTEGER
 );
 INSERT INTO dy_role (id, st_id, unlock, level, hp, atk, def, evd, cri, fightpoint, card, extraHp, extraAtk, extraDef, extraEvd, extraCri) VALUES
-    (1, 1, 1, 1, 220, 50, 1, 1, 1, 240, 0, 0, 0, 0, 0, 0),
+    (1, 1, 1, 1, 220, 50, 1, 1, 1, 240, 10, 0, 0, 0, 0, 0),
     (2, 2, 0, 1, 220, 50, 1, 1, 1, 240, 0, 0, 0, 0, 0, 0),
     (3, 3, 0, 1, 220, 50, 1, 1, 1, 240, 0, 0, 0, 0, 0, 0),
     (4, 4, 0, 1, 220, 50, 1, 1, 1, 240, 0, 0, 0, 0, 0, 0),

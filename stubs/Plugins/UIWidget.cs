@@ -30,7 +30,14 @@ public class UISprite : UIWidget
 {
     public enum Type { Simple, Sliced, Tiled, Filled }
 
-    public Type type = Type.Simple;
+    /// <summary>A view sets it as "spriteType", since "type" names the component there.</summary>
+    [SerializeField] Type spriteType = Type.Simple;
+
+    public Type type
+    {
+        get { return spriteType; }
+        set { spriteType = value; }
+    }
     public string spriteName = "";
     public float fillAmount = 1f;
 

@@ -84,6 +84,12 @@ namespace UnityEngine
             if (value == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
             if (type.IsInstanceOfType(value)) return value;
             if (type.IsEnum) return value is string s ? Enum.Parse(type, s) : Enum.ToObject(type, value);
+            if ((type == typeof(Vector2) || type == typeof(Vector3)) && value is string text)
+            {
+                float[] v = Array.ConvertAll(text.Split(','), p => float.Parse(p, System.Globalization.CultureInfo.InvariantCulture));
+                var vector = new Vector3(v[0], v.Length > 1 ? v[1] : 0, v.Length > 2 ? v[2] : 0);
+                return type == typeof(Vector2) ? (object)(Vector2)vector : vector;
+            }
             return System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
