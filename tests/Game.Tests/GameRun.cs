@@ -16,6 +16,8 @@ public abstract class GameRun : IDisposable
     protected GameRun()
     {
         Directory.CreateDirectory(dataPath);
+        // The game's statics outlive a scene, as in the player; a fresh data folder starts them anew.
+        MainMenuUIManager.lastMapId = 0;
     }
 
     /// <summary>Boots and steps until the UI scene has loaded.</summary>
