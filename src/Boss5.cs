@@ -112,6 +112,7 @@ public class Boss5 : BossAIBase
     public void ShowUpCallBack()
     {
         isReady = true;
+        showUpIsDone = true;
         idleStartTime = Time.time;
     }
 

@@ -235,6 +235,7 @@ public class LevelManager : MonoBehaviour
     public void CreateBoss(Boss_Type_Enum bossType, BossAIBase.Boss_Phase_Enum phase, BossAIBase.Boss_Direction_Enum direction, Vector3 position)
     {
         GameObject bossObject = Instantiate(Resources.Load<GameObject>(PathTool.GetPathByBossType(bossType)), position, Quaternion.identity);
+        bossObject.GetComponent<EnemyAIData>().Build(new GameDataEnemy(stMap.bossAttack, 0, stMap.bossHp, 0, 0));
         bossObject.GetComponent<BossAIBase>().Build(phase, direction);
         boss = bossObject.GetComponent<EnemyAIData>();
     }

@@ -67,8 +67,8 @@ public class ResultTests : GameRun
     {
         StartLevelOne();
         int coin = UIManager.playerInfo.coin;
-        LevelManager.Instance.chestFound.AddRange(new[] { true, false });
-        LevelManager.Instance.puzzlePiece.AddRange(new[] { 3, 4 });
+        LevelManager.Instance.chestFound.AddRange(new[] { true, true });
+        LevelManager.Instance.puzzlePiece.AddRange(new[] { 3, 12 });
         LevelManager.Instance.collectionFound.Add("2");
         LevelManager.Instance.buffManager.AddCoin(30);
         PlayerController.curPlayer.comboMax = 10;
@@ -85,9 +85,9 @@ public class ResultTests : GameRun
         Assert.False(Shown(result, "warning"));
 
         result.PuzzleSettle();
-        EngineLoop.Run(3);
-        Assert.True(LocalDataService.GetDyMapById(1).chest1);
-        Assert.Contains(LocalDataService.GetAllDyPuzzles(), p => p.st_id == 3);
+        EngineLoop.Run(6);
+        Assert.True(LocalDataService.GetDyMapById(1).chest1 && LocalDataService.GetDyMapById(1).chest2);
+        Assert.Equal(new[] { 3, 12 }, LocalDataService.GetAllDyPuzzles().Select(p => p.st_id).OrderBy(id => id));
         Assert.Equal(1f, result.puzzleMr[2].material.GetFloat("_Color"));
         Assert.Equal("0", Text(result, "puzzleCount"));
 
@@ -97,6 +97,7 @@ public class ResultTests : GameRun
         CollectionSettlementCtrl item = result.GetComponentInChildren<CollectionSettlementCtrl>();
         Assert.Equal("1/1", Text(item, "item2count"));
         Assert.True(Shown(item, "item2icon"));
+        Assert.Empty(EngineLoop.Errors);
     }
 
     [Fact]
@@ -111,6 +112,7 @@ public class ResultTests : GameRun
         Assert.False(Shown(result, "victory"));
         Assert.Equal(sp + 4, LocalDataService.GetPlayerInfo().sp);
         Assert.Null(LocalDataService.GetDyMapById(2));
+        Assert.Empty(EngineLoop.Errors);
     }
 
     [Fact]
@@ -146,6 +148,7 @@ public class ResultTests : GameRun
         MainGameResultUIManager result = Find<MainGameResultUIManager>("MainGameResultPanel");
         Assert.Equal(Game_State_Enum.S_Over, LevelManager.Instance.GameState);
         Assert.True(Shown(result, "defeat"));
+        Assert.Empty(EngineLoop.Errors);
     }
 
     [Fact]
@@ -162,5 +165,6 @@ public class ResultTests : GameRun
         Assert.Equal(coin, UIManager.playerInfo.coin);
         Assert.NotNull(LocalDataService.GetDyMapById(2));
         Assert.Equal(2, MainMenuUIManager.lastMapId);
+        Assert.Empty(EngineLoop.Errors);
     }
 }
