@@ -34,6 +34,7 @@ public class ForceBattleTrigger : SceneObjectScriptableBase
             return;
         }
         started = true;
+        SpawnEnemies();
         needKilledEnemyList.RemoveAll(enemy => enemy == null || !enemy.gameObject.activeInHierarchy);
         if (needKilledEnemyList.Count == 0)
         {
@@ -51,6 +52,36 @@ public class ForceBattleTrigger : SceneObjectScriptableBase
         else
         {
             LevelManager.Instance.forceBattleTrigger = this;
+        }
+    }
+
+    /// <summary>
+    /// The enemies placed under the trigger's own "Enemies" (named "Prefab_mode_type" as in the
+    /// layout's "Enemies") come in as the battle starts, already after the hero, and are listed.
+    /// </summary>
+    private void SpawnEnemies()
+    {
+        Transform enemyRoot = transform.Find("Enemies");
+        if (enemyRoot == null)
+        {
+            return;
+        }
+        foreach (Transform place in enemyRoot)
+        {
+            string[] parts = place.name.Split('_');
+            Transform enemy = UIManager.enemySpawnPool.Spawn(parts[0], place.position, Quaternion.identity);
+            enemy.GetComponent<EnemySpeicalAI>().Init((Enemy_Speical_AI)int.Parse(parts[1]), (Enemy_Speical_AI_Type)int.Parse(parts[2]));
+            EnemyLeftOrRightFind groundAI = enemy.GetComponent<EnemyLeftOrRightFind>();
+            if (groundAI)
+            {
+                groundAI.isForceBattle = true;
+            }
+            EnemyFlyFollow flyAI = enemy.GetComponent<EnemyFlyFollow>();
+            if (flyAI)
+            {
+                flyAI.isForceBattle = true;
+            }
+            needKilledEnemyList.Add(enemy);
         }
     }
 

@@ -158,7 +158,6 @@ public class LevelManager : MonoBehaviour
             if (Time.time - winTime >= WaitTimeWin)
             {
                 Finish();
-                DataRecorder.OnComplete(MCurrentLevel);
             }
         }
     }
@@ -170,12 +169,15 @@ public class LevelManager : MonoBehaviour
     {
         GameState = Game_State_Enum.S_Over;
         Finish();
-        DataRecorder.OnFailed(MCurrentLevel);
     }
 
     private void Finish()
     {
         gameIsOver = true;
+        if (GameGuideManager.instance != null)
+        {
+            GameGuideManager.instance.Close();
+        }
         MainGameResultUIManager.OpenMainGameResultPanel(UIManager.uiRoot);
     }
 
@@ -232,6 +234,10 @@ public class LevelManager : MonoBehaviour
         };
     }
 
+    /// <summary>
+    /// The boss of this type at the boss position, with the level's boss attack and HP; it becomes
+    /// LevelManager.boss, which the HUD's boss bar follows.
+    /// </summary>
     public void CreateBoss(Boss_Type_Enum bossType, BossAIBase.Boss_Phase_Enum phase, BossAIBase.Boss_Direction_Enum direction, Vector3 position)
     {
         GameObject bossObject = Instantiate(Resources.Load<GameObject>(PathTool.GetPathByBossType(bossType)), position, Quaternion.identity);

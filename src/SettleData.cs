@@ -1,6 +1,6 @@
 /// <summary>
-/// A finished level's figures for the result: the HP left in percent, the seconds played and the
-/// best combo.
+/// A finished level's figures for the result: the hero's HP left, the seconds played and the best
+/// combo.
 /// </summary>
 public class SettleData
 {
