@@ -40,6 +40,17 @@ public static class Scenes
             UIRoot();
             new GameObject("Loading", typeof(Loading));
         };
+        EngineLoop.Scenes["MiniGame"] = () =>
+        {
+            UIRoot();
+            GameObject cameraRoot = new GameObject("CameraRoot");
+            GameObject camera = new GameObject("MainCamera", typeof(Camera));
+            camera.transform.SetParent(cameraRoot.transform, false);
+            camera.transform.localPosition = new Vector3(0, 3, -14);
+            camera.tag = "MainCamera";
+            camera.GetComponent<Camera>().cullingMask = ~(1 << LayerMask.NameToLayer("UI"));
+            new GameObject("MiniGameManager", typeof(MiniGameManager));
+        };
     }
 
     /// <summary>

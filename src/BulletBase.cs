@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// A hero's pooled bullet: Build sends it flying from the hero the way the hero faces; on a
-/// trigger with anything that can take damage it hurts it with the hero's attack, and it goes back
-/// to the player pool when it stops or after its life time.
+/// trigger with anything but the hero that can take damage it hurts it with the hero's attack, and
+/// it goes back to the player pool when it stops or after its life time.
 /// </summary>
 public class BulletBase : MonoBehaviour
 {
@@ -41,7 +41,7 @@ public class BulletBase : MonoBehaviour
     protected virtual void OnTriggerEnter(Collider collider)
     {
         ITakeDamage takeDamage = (ITakeDamage)(object)collider.gameObject.GetComponent(typeof(ITakeDamage));
-        if (takeDamage != null || collider.tag.Equals("Wall"))
+        if ((takeDamage != null || collider.tag.Equals("Wall")) && !collider.tag.Equals("Player"))
         {
             ColliderTakeDamage(collider, takeDamage);
         }

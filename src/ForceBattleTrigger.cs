@@ -25,6 +25,11 @@ public class ForceBattleTrigger : SceneObjectScriptableBase
     /// </summary>
     public bool isForceMoving;
 
+    /// <summary>
+    /// Air walls that keep the hero in the held camera's view while the battle holds.
+    /// </summary>
+    public GameObject walls;
+
     private bool started;
 
     private void OnTriggerEnter(Collider collider)
@@ -41,6 +46,10 @@ public class ForceBattleTrigger : SceneObjectScriptableBase
             return;
         }
         isForceBattle = true;
+        if (walls != null)
+        {
+            walls.SetActive(true);
+        }
         if (warnning == null)
         {
             warnning = NGUITools.AddChild(UIManager.uiRoot, Resources.Load<GameObject>("UIPrefabs/MainGame/Warning"));
@@ -97,6 +106,10 @@ public class ForceBattleTrigger : SceneObjectScriptableBase
             return;
         }
         isForceBattle = false;
+        if (walls != null)
+        {
+            walls.SetActive(false);
+        }
         if (warnning != null)
         {
             Destroy(warnning);

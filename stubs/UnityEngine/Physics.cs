@@ -162,8 +162,21 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        static List<Collider> LiveColliders() =>
-            EngineLoop.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider>().Where(c => c.enabled).ToList();
+        static List<Collider> activeColliders = new List<Collider>();
+        static int collidersVersion = -1, collidersFrame = -1;
+
+        /// <summary>The enabled colliders of active objects; the objects' colliders are gathered again
+        /// when objects appear, change activation or go, and each frame.</summary>
+        static List<Collider> LiveColliders()
+        {
+            if (collidersVersion != EngineLoop.version || collidersFrame != Time.frameCount)
+            {
+                activeColliders = EngineLoop.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider>().ToList();
+                collidersVersion = EngineLoop.version;
+                collidersFrame = Time.frameCount;
+            }
+            return activeColliders.Where(c => c.enabled).ToList();
+        }
 
         public static bool Raycast(Vector3 origin, Vector3 direction) => Raycast(new Ray(origin, direction), out _, float.PositiveInfinity, DefaultRaycastLayers);
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(new Ray(origin, direction), out _, maxDistance, DefaultRaycastLayers);
@@ -195,9 +208,11 @@ namespace UnityEngine
                 .Select(c => c.Raycast(ray, out RaycastHit h, maxDistance) ? h : default)
                 .Where(h => h.collider != null).OrderBy(h => h.distance).ToArray();
 
+        /// <summary>Moves the bodies and sends the enter messages; the UI layer's colliders only answer raycasts.</summary>
         internal static void Step(float dt)
         {
-            List<Collider> colliders = LiveColliders();
+            int ui = LayerMask.NameToLayer("UI");
+            List<Collider> colliders = LiveColliders().Where(c => c.gameObject.layer != ui).ToList();
             var solid = colliders.Where(c => !c.isTrigger && (c.attachedRigidbody == null || c.attachedRigidbody.isKinematic)).ToList();
             foreach (Rigidbody body in colliders.Select(c => c.attachedRigidbody).Where(b => b != null && !b.isKinematic).Distinct().ToList())
             {
@@ -212,13 +227,15 @@ namespace UnityEngine
                         PushOut(body, own, other);
             }
             var now = new HashSet<(Collider, Collider)>();
+            Bounds[] boxes = colliders.Select(c => c.bounds).ToArray();
+            Rigidbody[] bodies = colliders.Select(c => c.attachedRigidbody).ToArray();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody ra = bodies[i], rb = bodies[j];
                     if (ra == null && rb == null || ra == rb) continue;
-                    if (!a.bounds.Intersects(b.bounds)) continue;
+                    if (!boxes[i].Intersects(boxes[j]) || !a.Live || !b.Live) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
                     if (a.isTrigger || b.isTrigger)
