@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A layout trigger that starts a forced battle when the hero enters it: the camera holds (and the
-/// warning shows) until every enemy in needKilledEnemyList is dead.
+/// A layout trigger that starts a forced battle when the hero enters it: its enemies come in, and
+/// the camera holds (the warning shows, its walls keep the hero in) until every enemy in
+/// needKilledEnemyList is dead.
 /// </summary>
 public class ForceBattleTrigger : SceneObjectScriptableBase
 {

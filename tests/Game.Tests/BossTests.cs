@@ -211,12 +211,15 @@ public class BossTests : GameRun
         EnemyAIData[] enemies = trigger.needKilledEnemyList.Select(t => t.GetComponent<EnemyAIData>()).ToArray();
         Assert.Equal(enemies, Enemies(60f, 72f));
 
+        // The camera holds, and the battle's walls keep the hero walking right in its view.
         Transform camera = CameraFollow.Instance.transform;
         float x = camera.position.x;
+        float rightWall = trigger.walls.transform.Find("RightWall").position.x;
         GameObject.Find("BtnJoystick").SendMessage("OnPress", true);
         GameObject.Find("BtnJoystick").SendMessage("OnDrag", new Vector2(100, 0));
-        EngineLoop.Run(0.5f);
+        EngineLoop.Run(3f);
         Assert.Equal(x, camera.position.x);
+        Assert.InRange(hero.transform.position.x, rightWall - 1f, rightWall);
 
         Kill(enemies[0]);
         EngineLoop.Run(0.5f);
@@ -228,8 +231,10 @@ public class BossTests : GameRun
         Assert.Null(LevelManager.Instance.forceBattleTrigger);
         EngineLoop.Step();
         Assert.Null(GameObject.Find("Warning(Clone)"));
+        Assert.False(trigger.walls.activeSelf);
         EngineLoop.Run(0.5f);
         Assert.True(camera.position.x > x);
+        Assert.True(hero.transform.position.x > rightWall);
         Assert.Empty(EngineLoop.Errors);
     }
 }
