@@ -14,6 +14,8 @@ public class EnemyTests : GameRun
     {
         BootToMainMenu();
         UIManager.playerInfo.gameguidestep = 6;
+        // Only level 1 opens (or ends) the guide; one an earlier run left open would hold the enemies back.
+        GameGuideManager.isGuiding = false;
         UIManager.gameData.GameMode = PLAY_MODE_ENUM.Play_Mode_Story;
         UIManager.gameData.CurrentLevel = 2;
         SceneManager.LoadScene("Shooting2D");
@@ -98,6 +100,29 @@ public class EnemyTests : GameRun
     }
 
     [Fact]
+    public void TheHeroStompsAGroundEnemyFlatAndEnemy10HopsOverTheHerosBullets()
+    {
+        PlayerController hero = StartLevel();
+        Transform enemy = Spawn("Enemy1", 3f, 0f, Enemy_Speical_AI.Enemy_SpeicalAI_Normal, Enemy_Speical_AI_Type.Enemy_SpeicalAI_Normal);
+        EnemyAIData data = enemy.GetComponent<EnemyAIData>();
+        EngineLoop.Run(0.6f);
+        int hp = data.DataHp;
+        hero.transform.position = enemy.position + Vector3.up * 1.4f;
+        Assert.True(EngineLoop.RunUntil(() => enemy.localScale.y < 1f, 0.5f));
+        Assert.True(data.DataHp < hp);
+        Assert.True(hero.GetComponent<Rigidbody>().velocity.y > 0f);
+        Assert.True(EngineLoop.RunUntil(() => enemy.localScale.y == 1f, 1f));
+        UIManager.enemySpawnPool.Despawn(enemy);
+
+        hero.transform.position = new Vector3(0f, 0f, 0f);
+        Transform dodger = Spawn("Enemy10", 4f, 0f, Enemy_Speical_AI.Enemy_SpeicalAI_Normal, Enemy_Speical_AI_Type.Enemy_SpeicalAI_Normal);
+        EngineLoop.Run(0.6f);
+        hero.InputAttack();
+        Assert.True(EngineLoop.RunUntil(() => dodger.position.y > 0.3f, 1f));
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
     public void Enemy1LiesInAmbushAndRisesWhenTheHeroComesNear()
     {
         PlayerController hero = StartLevel();
@@ -143,10 +168,11 @@ public class EnemyTests : GameRun
         EngineLoop.Run(0.6f);
         hero.transform.position = enemy.position + Vector3.left * 0.8f;
         int hp = hero.DataHp;
+        float x = enemy.position.x;
         ai.TakeDamage(hero.gameObject, 10000, DAMAGE_TYPE_ENUM.damage_type_normal, 0);
         Assert.False(UIManager.enemySpawnPool.IsSpawned(enemy));
         Transform blast = Assert.Single(Out("Effect_Enemy3Explosion"));
-        Assert.Equal(enemy.position.x, blast.position.x, 1);
+        Assert.Equal(x, blast.position.x, 1);
         EngineLoop.Step();
         Assert.True(hero.invincible);
         Assert.Equal(hp, hero.DataHp);
