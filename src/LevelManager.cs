@@ -74,6 +74,7 @@ public class LevelManager : MonoBehaviour
         gameIsOver = false;
         gameIsBegin = false;
         ForceBattleTrigger.isForceBattle = false;
+        GameGuideManager.isGuiding = false;
         MPlayMode = UIManager.gameData.GameMode;
         MCurrentLevel = UIManager.gameData.CurrentLevel;
         GameType = UIManager.gameData.gameType;
@@ -100,6 +101,23 @@ public class LevelManager : MonoBehaviour
         StartTime = Time.time;
         gameIsBegin = true;
         DataRecorder.OnBegin(MCurrentLevel);
+        OpenDailyAD();
+    }
+
+    /// <summary>
+    /// Once a day (PlayerInfo.playDailyAD, set by the main menu's daily reset) the first level
+    /// played stops on the in-game ad popup, which offers a random ad buff for an ad.
+    /// </summary>
+    private void OpenDailyAD()
+    {
+        if (!UIManager.adEnable || UIManager.playerInfo.vip || !UIManager.playerInfo.playDailyAD)
+        {
+            return;
+        }
+        UIManager.playerInfo.playDailyAD = false;
+        LocalDataService.UpdatePlayerInfo(UIManager.playerInfo);
+        PauseGame();
+        InGameADPopup.OpenInGameADPopup(UIManager.StADBuffList[Random.Range(0, UIManager.StADBuffList.Length)], ResumeGame);
     }
 
     /// <summary>

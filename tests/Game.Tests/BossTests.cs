@@ -13,14 +13,7 @@ public class BossTests : GameRun
 {
     private PlayerController StartLevel()
     {
-        const int level = 8;
-        BootToMainMenu();
-        UIManager.playerInfo.gameguidestep = 6;
-        UIManager.gameData.GameMode = PLAY_MODE_ENUM.Play_Mode_Story;
-        UIManager.gameData.CurrentLevel = level;
-        UIManager.gameData.gameType = LocalDataService.GetStMapById(level).gameType;
-        SceneManager.LoadScene("Shooting2D");
-        EngineLoop.Run(1f);
+        StartLevel(8);
         Random.InitState(1);
         Assert.True(EngineLoop.Errors.Count == 0, string.Join("\n", EngineLoop.Errors));
         return PlayerController.curPlayer;

@@ -12,14 +12,7 @@ public class EnemyTests : GameRun
     /// <summary>Level 2 (the shared layout, whose enemies stand from x 30 on), past the guide.</summary>
     private PlayerController StartLevel()
     {
-        BootToMainMenu();
-        UIManager.playerInfo.gameguidestep = 6;
-        // Only level 1 opens (or ends) the guide; one an earlier run left open would hold the enemies back.
-        GameGuideManager.isGuiding = false;
-        UIManager.gameData.GameMode = PLAY_MODE_ENUM.Play_Mode_Story;
-        UIManager.gameData.CurrentLevel = 2;
-        SceneManager.LoadScene("Shooting2D");
-        EngineLoop.Run(1f);
+        StartLevel(2);
         Random.InitState(5);
         return PlayerController.curPlayer;
     }

@@ -41,6 +41,25 @@ public abstract class GameRun : IDisposable
         }
     }
 
+    /// <summary>
+    /// From the main menu into a story level as its configure panel starts it, past this step of
+    /// the first level's guide and without the day's in-game ad; the hero once it stands there.
+    /// </summary>
+    protected PlayerController StartLevel(int level, int guideStep = 6)
+    {
+        BootToMainMenu();
+        UIManager.playerInfo.gameguidestep = guideStep;
+        UIManager.playerInfo.playDailyAD = false;
+        StMap stMap = LocalDataService.GetStMapById(level);
+        UIManager.gameData.GameMode = PLAY_MODE_ENUM.Play_Mode_Story;
+        UIManager.gameData.CurrentLevel = level;
+        UIManager.gameData.BossId = stMap.bossID;
+        UIManager.gameData.gameType = stMap.gameType;
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Shooting2D");
+        EngineLoop.Run(1f);
+        return PlayerController.curPlayer;
+    }
+
     public virtual void Dispose()
     {
         EngineLoop.Reset(dataPath);

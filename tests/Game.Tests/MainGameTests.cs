@@ -9,17 +9,6 @@ using Xunit;
 /// </summary>
 public class MainGameTests : GameRun
 {
-    private PlayerController StartLevel(int level, int guideStep = 6)
-    {
-        BootToMainMenu();
-        UIManager.playerInfo.gameguidestep = guideStep;
-        UIManager.gameData.GameMode = PLAY_MODE_ENUM.Play_Mode_Story;
-        UIManager.gameData.CurrentLevel = level;
-        SceneManager.LoadScene("Shooting2D");
-        EngineLoop.Run(1f);
-        return PlayerController.curPlayer;
-    }
-
     private static UI_GameBase Button(string name)
     {
         return GameObject.Find(name).GetComponent<UI_GameBase>();
@@ -120,5 +109,26 @@ public class MainGameTests : GameRun
         EngineLoop.Run(1f);
         Assert.True(LevelManager.gameIsOver);
         Assert.NotNull(GameObject.Find("MainGameResultPanel"));
+    }
+
+    [Fact]
+    public void TheDaysFirstLevelStopsOnTheInGameAdWhoseAdGivesItsBuffAndPlayGoesOn()
+    {
+        BootToMainMenu();
+        Assert.True(UIManager.playerInfo.playDailyAD);
+        UIManager.gameData.GameMode = PLAY_MODE_ENUM.Play_Mode_Story;
+        UIManager.gameData.CurrentLevel = 2;
+        SceneManager.LoadScene("Shooting2D");
+        EngineLoop.Run(1f);
+
+        Assert.Equal(Game_State_Enum.S_Pause, LevelManager.Instance.GameState);
+        Assert.False(LocalDataService.GetPlayerInfo().playDailyAD);
+        GameObject.Find("InGameADPopup").GetComponent<InGameADPopup>().PlayVideoAD();
+        EngineLoop.Run(0.1f);
+
+        Assert.Null(GameObject.Find("InGameADPopup"));
+        Assert.Equal(Game_State_Enum.S_Play, LevelManager.Instance.GameState);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Empty(EngineLoop.Errors);
     }
 }

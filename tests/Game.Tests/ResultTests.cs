@@ -12,13 +12,7 @@ public class ResultTests : GameRun
     /// <summary>Level 1 of the story, loaded as the configure panel's start does.</summary>
     void StartLevelOne()
     {
-        BootToMainMenu();
-        UIManager.gameData.GameMode = PLAY_MODE_ENUM.Play_Mode_Story;
-        UIManager.gameData.CurrentLevel = 1;
-        UIManager.gameData.BossId = 0;
-        UIManager.gameData.gameType = LocalDataService.GetStMapById(1).gameType;
-        SceneManager.LoadScene("Shooting2D");
-        EngineLoop.Run(1);
+        StartLevel(1, 0);
     }
 
     /// <summary>Ends the level in a win and gives the result once its stars are shown.</summary>
