@@ -122,6 +122,7 @@ namespace UnityEngine
             viewRoot ??= go.transform;
             if (e.TryGetProperty("active", out JsonElement active)) go.activeSelfField = active.GetBoolean();
             if (e.TryGetProperty("layer", out JsonElement layer)) go.layer = LayerMask.NameToLayer(layer.GetString());
+            else if (parent != null) go.layer = parent.gameObject.layer;
             if (e.TryGetProperty("tag", out JsonElement tag)) go.tag = tag.GetString();
             Transform t = go.transform;
             if (e.TryGetProperty("position", out JsonElement p)) t.localPosition = (Vector3)Convert(p, typeof(Vector3), null, null);
