@@ -85,11 +85,6 @@ public class BossTests : GameRun
         return (BossAIBase.Boss_Action_Enum)typeof(BossAIBase).GetField("currentAction", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(boss);
     }
 
-    private static string Text(GameCtrlBase ctrl, string name)
-    {
-        return ((UILabel)ctrl[name].target).text;
-    }
-
     [Fact]
     public void BossComesInAtItsTriggerAndEachOfItsAttacksCanHurtTheHero()
     {

@@ -60,6 +60,25 @@ public abstract class GameRun : IDisposable
         return PlayerController.curPlayer;
     }
 
+    /// <summary>The named active object's component, or null.</summary>
+    protected static T Find<T>(string name) where T : Component
+    {
+        GameObject found = GameObject.Find(name);
+        return found ? found.GetComponent<T>() : null;
+    }
+
+    /// <summary>The text of a screen's named label.</summary>
+    protected static string Text(GameCtrlBase ctrl, string name)
+    {
+        return ((UILabel)ctrl[name].target).text;
+    }
+
+    /// <summary>Whether a screen's named element shows.</summary>
+    protected static bool Shown(GameCtrlBase ctrl, string name)
+    {
+        return ctrl[name].target.gameObject.activeInHierarchy;
+    }
+
     public virtual void Dispose()
     {
         EngineLoop.Reset(dataPath);

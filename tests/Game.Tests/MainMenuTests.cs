@@ -22,22 +22,6 @@ public class MainMenuTests : GameRun
         return MainMenuUIManager.instance;
     }
 
-    static T Find<T>(string name) where T : Component
-    {
-        GameObject found = GameObject.Find(name);
-        return found ? found.GetComponent<T>() : null;
-    }
-
-    static string Text(GameCtrlBase ctrl, string name)
-    {
-        return ((UILabel)ctrl[name].target).text;
-    }
-
-    static bool Shown(GameCtrlBase ctrl, string name)
-    {
-        return ctrl[name].target.gameObject.activeInHierarchy;
-    }
-
     static void SavePlayer(Action<PlayerInfo> change)
     {
         change(UIManager.playerInfo);

@@ -25,11 +25,6 @@ public class MapTests : GameRun
         return GameObject.Find("ConfigurePanel").GetComponent<ConfigureUIManager>();
     }
 
-    static string Text(GameCtrlBase ctrl, string name)
-    {
-        return ((UILabel)ctrl[name].target).text;
-    }
-
     static string Message()
     {
         return MessageBoxCtrl.instance ? Text(MessageBoxCtrl.instance, "messagelb") : null;

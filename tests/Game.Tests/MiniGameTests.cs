@@ -27,16 +27,6 @@ public class MiniGameTests : GameRun
         return Enumerable.Range(1, 4).Sum(i => LocalDataService.GetDyMaterialByStId(i).num);
     }
 
-    private static bool Shown(GameCtrlBase ctrl, string name)
-    {
-        return ctrl[name].target.gameObject.activeInHierarchy;
-    }
-
-    private static string Text(GameCtrlBase ctrl, string name)
-    {
-        return ((UILabel)ctrl[name].target).text;
-    }
-
     private static MiniGame1EnemyCtrl[] Enemies()
     {
         return EngineLoop.AllObjects().Where(g => g.activeInHierarchy && g.layer == LayerMask.NameToLayer("Enemy"))

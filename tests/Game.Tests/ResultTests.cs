@@ -23,22 +23,6 @@ public class ResultTests : GameRun
         return Find<MainGameResultUIManager>("MainGameResultPanel");
     }
 
-    static T Find<T>(string name) where T : Component
-    {
-        GameObject found = GameObject.Find(name);
-        return found ? found.GetComponent<T>() : null;
-    }
-
-    static string Text(GameCtrlBase ctrl, string name)
-    {
-        return ((UILabel)ctrl[name].target).text;
-    }
-
-    static bool Shown(GameCtrlBase ctrl, string name)
-    {
-        return ctrl[name].target.gameObject.activeInHierarchy;
-    }
-
     /// <summary>The coin the chest reward popup grants.</summary>
     static int ChestCoin()
     {

@@ -25,11 +25,6 @@ public class StoreTests : GameRun
         return store[grid].target.transform.GetChild(index).GetComponent<StoreItem>();
     }
 
-    static string Text(GameCtrlBase ctrl, string name)
-    {
-        return ((UILabel)ctrl[name].target).text;
-    }
-
     /// <summary>Everything a purchase could grant or charge, as saved.</summary>
     static string Saved()
     {
