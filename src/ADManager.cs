@@ -31,27 +31,21 @@ public class ADManager : MonoBehaviour
 
     /// <summary>
     /// Public instance methods so native plugin messages can call them by name; each checks for
-    /// null before invoking, and an answer clears both callbacks of its ad so they run once.
+    /// null before invoking.
     /// </summary>
     public void OnInterstitialAdPlayed()
     {
-        Action callback = onInterstitialAdPlayed;
-        onInterstitialAdPlayed = null;
-        onInterstitialAdCancel = null;
-        if (callback != null)
+        if (onInterstitialAdPlayed != null)
         {
-            callback();
+            onInterstitialAdPlayed();
         }
     }
 
     public void OnInterstitialAdCancel()
     {
-        Action callback = onInterstitialAdCancel;
-        onInterstitialAdCancel = null;
-        onInterstitialAdPlayed = null;
-        if (callback != null)
+        if (onInterstitialAdCancel != null)
         {
-            callback();
+            onInterstitialAdCancel();
         }
     }
 
@@ -67,23 +61,17 @@ public class ADManager : MonoBehaviour
 
     public void OnVideoADPlayed()
     {
-        Action callback = onVideoADPlayed;
-        onVideoADPlayed = null;
-        onVideoADCancel = null;
-        if (callback != null)
+        if (onVideoADPlayed != null)
         {
-            callback();
+            onVideoADPlayed();
         }
     }
 
     public void OnVideoADCancel()
     {
-        Action callback = onVideoADCancel;
-        onVideoADCancel = null;
-        onVideoADPlayed = null;
-        if (callback != null)
+        if (onVideoADCancel != null)
         {
-            callback();
+            onVideoADCancel();
         }
     }
 }
