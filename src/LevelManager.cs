@@ -133,6 +133,7 @@ public class LevelManager : MonoBehaviour
         guideObjectPos = layout.transform.Find("GuidePos");
 
         Transform enemyRoot = layout.transform.Find("Enemies");
+        List<EnemyAIData> spawned = new List<EnemyAIData>();
         if (enemyRoot != null)
         {
             foreach (Transform place in enemyRoot.Cast<Transform>().ToList())
@@ -140,7 +141,13 @@ public class LevelManager : MonoBehaviour
                 string[] parts = place.name.Split('_');
                 Transform enemy = UIManager.enemySpawnPool.Spawn(parts[0], place.position, Quaternion.identity);
                 enemy.GetComponent<EnemySpeicalAI>().Init((Enemy_Speical_AI)int.Parse(parts[1]), (Enemy_Speical_AI_Type)int.Parse(parts[2]));
+                spawned.Add(enemy.GetComponent<EnemyAIData>());
             }
+        }
+        // With ads on, one enemy of the level carries the gold chest that drops an ad chest.
+        if (UIManager.adEnable && spawned.Count > 0)
+        {
+            spawned[Random.Range(0, spawned.Count)].InitAdRewardEnemy();
         }
         foreach (SceneObjectScriptableBase sceneObject in layout.GetComponentsInChildren<SceneObjectScriptableBase>())
         {

@@ -18,6 +18,7 @@ public abstract class GameRun : IDisposable
         Directory.CreateDirectory(dataPath);
         // The game's statics outlive a scene, as in the player; a fresh data folder starts them anew.
         MainMenuUIManager.lastMapId = 0;
+        UIManager.dontNeedLogo = false;
     }
 
     /// <summary>Boots and steps until the UI scene has loaded.</summary>

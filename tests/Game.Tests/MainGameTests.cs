@@ -131,4 +131,16 @@ public class MainGameTests : GameRun
         Assert.Equal(1f, Time.timeScale);
         Assert.Empty(EngineLoop.Errors);
     }
+
+    [Fact]
+    public void OneEnemyOfTheLevelCarriesTheGoldChestAndDropsAnAdChestWhenKilled()
+    {
+        StartLevel(2);
+        EnemyAIData[] carriers = LevelManager.Instance.enemies.Where(e => e.ad != null).ToArray();
+        Assert.Single(carriers);
+
+        ((ITakeDamage)carriers[0].GetComponent(typeof(ITakeDamage))).TakeDamage(null, 100000, DAMAGE_TYPE_ENUM.damage_type_normal, 0);
+        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<ADChest>() != null, 3f));
+        Assert.Null(carriers[0].ad);
+    }
 }
