@@ -102,7 +102,7 @@ public class EnemyLeftOrRightFind : MonoBehaviour, ITakeDamage
         originalY = transform.localScale.y;
 
         // The enemy faces the current player at spawn even before it has spotted them.
-        m_Target = PlayerController.curPlayer != null ? PlayerController.curPlayer.gameObject : null;
+        m_Target = PlayerController.curPlayer.gameObject;
         CheckDirection();
         RotateLookAtTarget();
     }

@@ -132,6 +132,11 @@ public class LevelManager : MonoBehaviour
         sceneManager = layout.GetComponent<LevelSceneManager>();
         guideObjectPos = layout.transform.Find("GuidePos");
 
+        string hero = "Pig" + MPlayerType;
+        Transform start = layout.transform.Find("PlayerStart");
+        GameObject player = Instantiate(Resources.Load<GameObject>("New/Player/" + hero + "/" + hero), start.position, Quaternion.identity);
+        player.GetComponent<PlayerController>().Build(LocalDataService.GetDyRoleByStId(MPlayerType));
+
         Transform enemyRoot = layout.transform.Find("Enemies");
         List<EnemyAIData> spawned = new List<EnemyAIData>();
         if (enemyRoot != null)
@@ -159,10 +164,6 @@ public class LevelManager : MonoBehaviour
             sceneObject.Build(sceneObject.name.Split('_').Skip(1).ToArray());
         }
 
-        string hero = "Pig" + MPlayerType;
-        Transform start = layout.transform.Find("PlayerStart");
-        GameObject player = Instantiate(Resources.Load<GameObject>("New/Player/" + hero + "/" + hero), start.position, Quaternion.identity);
-        player.GetComponent<PlayerController>().Build(LocalDataService.GetDyRoleByStId(MPlayerType));
     }
 
     void Update()
