@@ -4,10 +4,10 @@ using UnityEngine;
 
 /// <summary>
 /// The "Shooting2D" scene's manager: reads the level UIManager.gameData names, builds its layout
-/// (enemies under "Enemies" named "Prefab_mode_type", scene objects built from their names),
-/// spawns the chosen hero with its saved stats, opens the HUD, and ends the level: won when the
-/// boss dies (S_Win) or the hero reaches the escape, lost when the hero dies unrevived (S_Over);
-/// either way the result opens.
+/// (enemies under "Enemies" named "Prefab_mode_type", pickups under "Dropout" named "Prefab_value",
+/// scene objects built from their names), spawns the chosen hero with its saved stats, opens the
+/// HUD, and ends the level: won when the boss dies (S_Win) or the hero reaches the escape, lost when
+/// the hero dies unrevived (S_Over); either way the result opens.
 /// </summary>
 public class LevelManager : MonoBehaviour
 {
@@ -149,6 +149,22 @@ public class LevelManager : MonoBehaviour
                 spawned.Add(enemy.GetComponent<EnemyAIData>());
             }
         }
+        chestFound = new List<bool> { false, false };
+        puzzlePiece = new List<int> { 2 * MCurrentLevel - 1, 2 * MCurrentLevel };
+        Transform dropoutRoot = layout.transform.Find("Dropout");
+        if (dropoutRoot != null)
+        {
+            DyMap dyMap = LocalDataService.GetDyMapById(MCurrentLevel);
+            foreach (Transform place in dropoutRoot.Cast<Transform>().ToList())
+            {
+                string dropoutName = GetDropoutName(place.name, dyMap);
+                if (dropoutName != null)
+                {
+                    Resource_Type_Enum type = (Resource_Type_Enum)System.Enum.Parse(typeof(Resource_Type_Enum), "E_" + place.name.Split('_')[0]);
+                    Instantiate(Resources.Load<GameObject>(PathTool.GetPathByResType(type)), place.position, Quaternion.identity, place).name = dropoutName;
+                }
+            }
+        }
         // With ads on, one enemy of the level carries the gold chest that drops an ad chest.
         if (UIManager.adEnable && spawned.Count > 0)
         {
@@ -164,6 +180,35 @@ public class LevelManager : MonoBehaviour
             sceneObject.Build(sceneObject.name.Split('_').Skip(1).ToArray());
         }
 
+    }
+
+    /// <summary>
+    /// The name that carries what a layout's pickup place holds, or null where the level places
+    /// none there: a puzzle chest (level L holds pieces 2L-1 and 2L) whose piece is past the
+    /// puzzle screen's 45 or was found before, or the collection item, which one of the level's
+    /// collections drops at its droprate with one of its items.
+    /// </summary>
+    private string GetDropoutName(string placeName, DyMap dyMap)
+    {
+        string[] parts = placeName.Split('_');
+        if (parts[0] == "Drop3")
+        {
+            int index = int.Parse(parts[1]);
+            bool found = dyMap != null && (index == 0 ? dyMap.chest1 : dyMap.chest2);
+            return puzzlePiece[index] <= 45 && !found ? placeName : null;
+        }
+        if (parts[0] == "Drop4")
+        {
+            string[] collections = stMap.collection.Split(',');
+            StCollection stCollection = LocalDataService.GetStCollectionById(int.Parse(collections[Random.Range(0, collections.Length)]));
+            if (Random.value >= float.Parse(stCollection.droprate))
+            {
+                return null;
+            }
+            string[] items = stCollection.randomid.Split(',');
+            return parts[0] + "_" + items[Random.Range(0, items.Length)];
+        }
+        return placeName;
     }
 
     void Update()

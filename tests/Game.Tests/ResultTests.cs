@@ -1,4 +1,5 @@
 using System.Linq;
+using Microsoft.Data.Sqlite;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -41,22 +42,39 @@ public class ResultTests : GameRun
     }
 
     [Fact]
-    public void AWinGivesStarsCoinTheNextLevelAChestAndSettlesPuzzleAndCollection()
+    public void PickupsFillTheHudAndAWinPaysTheirCoinGivesStarsAChestAndSettlesPuzzleAndCollection()
     {
-        StartLevelOne();
+        // Every collection drops its item, so level 1 places one; in from the map as a player goes.
+        BootToMainMenu();
+        SQLiteHelper.Execute<StCollection>("UPDATE st_collection SET droprate = @rate", new SqliteParameter("@rate", "1"));
+        UIManager.playerInfo.playDailyAD = false;
+        MainMenuUIManager.instance.OpenMapUI();
+        EngineLoop.Run(1);
+        MapUIManager.instance.StartGame(LocalDataService.GetStMapById(1));
+        EngineLoop.Step();
+        Find<ConfigureUIManager>("ConfigurePanel").StartGame();
+        EngineLoop.Run(6);
         int coin = UIManager.playerInfo.coin;
-        LevelManager.Instance.chestFound.AddRange(new[] { true, true });
-        LevelManager.Instance.puzzlePiece.AddRange(new[] { 3, 12 });
-        LevelManager.Instance.collectionFound.Add("2");
-        LevelManager.Instance.buffManager.AddCoin(30);
+        foreach (Dropout dropout in Object.FindObjectsOfType<Dropout>())
+        {
+            PlayerController.curPlayer.transform.position = dropout.transform.position;
+            EngineLoop.Step();
+        }
+        Assert.Empty(Object.FindObjectsOfType<Dropout>());
+        int picked = LevelManager.Instance.buffManager.Coin;
+        Assert.True(picked > 0);
+        Assert.Equal(picked.ToString(), Text(MainGameUIManager.Instance, "coin"));
+        Assert.Equal("2", Text(MainGameUIManager.Instance, "puzzle"));
+        Assert.Equal("1", Text(MainGameUIManager.Instance, "collection"));
+        int item = int.Parse(LevelManager.Instance.collectionFound.Single());
         PlayerController.curPlayer.comboMax = 10;
         MainGameResultUIManager result = Win();
 
         Assert.True(Shown(result, "victory"));
         Assert.True(Shown(result, "star1") && Shown(result, "star2") && Shown(result, "star3"));
         Assert.Equal("完美", Text(result, "label_victory"));
-        Assert.Equal("金币 x130", Text(result, "coin"));
-        Assert.Equal(coin + 130 + ChestCoin(), LocalDataService.GetPlayerInfo().coin);
+        Assert.Equal("金币 x" + (100 + picked), Text(result, "coin"));
+        Assert.Equal(coin + 100 + picked + ChestCoin(), LocalDataService.GetPlayerInfo().coin);
         Assert.Equal(3, LocalDataService.GetDyMapById(1).star);
         Assert.NotNull(LocalDataService.GetDyMapById(2));
         Assert.Single(LocalDataService.GetAllDyChests(), c => c.state == 0 && c.st_id > 0);
@@ -65,16 +83,20 @@ public class ResultTests : GameRun
         result.PuzzleSettle();
         EngineLoop.Run(6);
         Assert.True(LocalDataService.GetDyMapById(1).chest1 && LocalDataService.GetDyMapById(1).chest2);
-        Assert.Equal(new[] { 3, 12 }, LocalDataService.GetAllDyPuzzles().Select(p => p.st_id).OrderBy(id => id));
-        Assert.Equal(1f, result.puzzleMr[2].material.GetFloat("_Color"));
+        Assert.Equal(new[] { 1, 2 }, LocalDataService.GetAllDyPuzzles().Select(p => p.st_id).OrderBy(id => id));
+        Assert.Equal(1f, result.puzzleMr[1].material.GetFloat("_Color"));
         Assert.Equal("0", Text(result, "puzzleCount"));
 
         result.CollecitonSettle();
         EngineLoop.Run(3);
-        Assert.Equal("0,1,0,0,0", LocalDataService.GetDyCollectionById(1).count);
-        CollectionSettlementCtrl item = result.GetComponentInChildren<CollectionSettlementCtrl>();
-        Assert.Equal("1/1", Text(item, "item2count"));
-        Assert.True(Shown(item, "item2icon"));
+        Assert.Equal("1", LocalDataService.GetDyCollectionById((item - 1) / 5 + 1).count.Split(',')[(item - 1) % 5]);
+        CollectionSettlementCtrl row = result.GetComponentInChildren<CollectionSettlementCtrl>();
+        Assert.Equal("1/1", Text(row, "item" + ((item - 1) % 5 + 1) + "count"));
+        Assert.Empty(EngineLoop.Errors);
+
+        // Played again, the level places no chest that was found.
+        StartLevel(1);
+        Assert.DoesNotContain(Object.FindObjectsOfType<Dropout>(), d => d.resType == Resource_Type_Enum.E_Drop3);
         Assert.Empty(EngineLoop.Errors);
     }
 
