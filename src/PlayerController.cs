@@ -353,7 +353,10 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
     {
         inputBlock = true;
         DoIdle();
+        CameraFollow.Instance.needSmoothFollowToBossCameraPos = true;
         yield return new WaitForSeconds(delay + 1f);
+        CameraFollow.Instance.needSmoothFollowToBossCameraPos = false;
+        CameraFollow.Instance.isBossTime = true;
         inputBlock = false;
     }
 

@@ -104,6 +104,9 @@ public class BossTests : GameRun
         Assert.False(LevelManager.Instance.sceneManager.leftAirWall.gameObject.activeSelf);
         Assert.NotNull(Layout("BossRoot/LeftBossAirWall").GetComponentInChildren<BoxCollider>());
         Assert.NotNull(Layout("BossRoot/RightBossAirWall").GetComponentInChildren<BoxCollider>());
+        // The camera moves to the boss camera position and stays there for the fight.
+        Assert.True(EngineLoop.RunUntil(() => CameraFollow.Instance.isBossTime, 4f));
+        Assert.True(Vector3.Distance(LevelManager.Instance.sceneManager.bossCameraPos.position, CameraFollow.Instance.transform.position) < 0.05f);
         ClearArena();
 
         // Where each attack reaches: the left laser, the slam, the sweep and the ground strike on
