@@ -136,6 +136,8 @@ public class LevelManager : MonoBehaviour
         Transform start = layout.transform.Find("PlayerStart");
         GameObject player = Instantiate(Resources.Load<GameObject>("New/Player/" + hero + "/" + hero), start.position, Quaternion.identity);
         player.GetComponent<PlayerController>().Build(LocalDataService.GetDyRoleByStId(MPlayerType));
+        sceneCamera.SetCameraPos(start.position);
+        sceneCamera.SetCameraPos();
 
         Transform enemyRoot = layout.transform.Find("Enemies");
         List<EnemyAIData> spawned = new List<EnemyAIData>();
