@@ -287,6 +287,10 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
 
     public void Invincible(float time, bool special)
     {
+        if (special)
+        {
+            MainGameUIManager.Instance.ShowTemporaryBuff(time, "无敌");
+        }
         StartCoroutine(InvincibleYield(time, special));
     }
 

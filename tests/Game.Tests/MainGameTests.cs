@@ -97,6 +97,14 @@ public class MainGameTests : GameRun
         Assert.Equal(hero.DataMaxHp, hero.DataHp);
         Assert.Equal(Game_State_Enum.S_Play, LevelManager.Instance.GameState);
         Assert.Equal(0, LocalDataService.GetPlayerInfo().item3);
+
+        // Item 2, the invincibility potion, shows its buff label over the hero.
+        UIManager.playerInfo.item2 = 1;
+        MainGameUIManager.Instance.UseItem("2");
+        EngineLoop.Step();
+        Assert.True(hero.specialInvincible);
+        Assert.Equal("无敌", MainGameUIManager.Instance.temporaryBuff.GetComponent<UILabel>().text);
+        Assert.True(MainGameUIManager.Instance.temporaryBuff.gameObject.activeInHierarchy);
     }
 
     [Fact]
