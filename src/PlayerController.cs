@@ -380,6 +380,7 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
         playerAnimator.SetTrigger(Reviceing);
         DataHp = DataMaxHp;
         MainGameUIManager.Instance.UpdateTatget1(1f);
+        MainGameUIManager.Instance.UpdateItemCount();
         LevelManager.Instance.ResumeGame();
         Invincible(3f, false);
     }
