@@ -1,8 +1,7 @@
 /// <summary>
-/// An enemy's rank, which scales the level's enemy attack and HP.
+/// An enemy's rank; every enemy takes the level's enemy attack and HP.
 /// </summary>
 public enum Enemy_Type_Enum
 {
-    E_Normal,
-    E_Elite
+    E_Normal
 }

@@ -211,12 +211,12 @@ public class LevelManager : MonoBehaviour
 
     public int GetEnemyAttack(Enemy_Type_Enum index)
     {
-        return stMap.enemyAttack * (index == Enemy_Type_Enum.E_Elite ? 2 : 1);
+        return stMap.enemyAttack;
     }
 
     public int GetEnemyHp(Enemy_Type_Enum index)
     {
-        return stMap.enemyHp * (index == Enemy_Type_Enum.E_Elite ? 2 : 1);
+        return stMap.enemyHp;
     }
 
     /// <summary>
