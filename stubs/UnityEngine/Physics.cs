@@ -1,7 +1,8 @@
 // Stand-in for Unity's physics, plainly: Rigidbody velocity and AddForce move the body, a body with
-// gravity falls until its collider rests on a non-trigger collider, OnTriggerEnter / OnCollisionEnter
-// are sent when two enabled colliders' world boxes start to overlap (one with a Rigidbody), and
-// Physics.Raycast tests enabled colliders' boxes with layer masks. Layers come from one fixed table.
+// gravity falls until its collider rests on a non-trigger collider (resting, it loses its sideways
+// speed to friction), OnTriggerEnter / OnCollisionEnter are sent when two enabled colliders' world
+// boxes start to overlap (one with a Rigidbody), and Physics.Raycast tests enabled colliders' boxes
+// with layer masks. Layers come from one fixed table.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -267,6 +268,8 @@ namespace UnityEngine
             {
                 body.transform.position += new Vector3(0, dy, 0);
                 if (dy > 0 && body.velocity.y < 0 || dy < 0 && body.velocity.y > 0) body.velocity = new Vector3(body.velocity.x, 0, body.velocity.z);
+                // Resting on it, the body loses sideways speed as on the default physics material (friction 0.6).
+                if (dy > 0) body.velocity = Vector3.MoveTowards(body.velocity, new Vector3(0, body.velocity.y, 0), 0.6f * -gravity.y * Time.deltaTime);
             }
             else
             {
