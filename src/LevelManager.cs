@@ -136,6 +136,8 @@ public class LevelManager : MonoBehaviour
         Transform start = layout.transform.Find("PlayerStart");
         GameObject player = Instantiate(Resources.Load<GameObject>("New/Player/" + hero + "/" + hero), start.position, Quaternion.identity);
         player.GetComponent<PlayerController>().Build(LocalDataService.GetDyRoleByStId(MPlayerType));
+        sceneCamera.SetCameraPos(start.position);
+        sceneCamera.SetCameraPos();
 
         Transform enemyRoot = layout.transform.Find("Enemies");
         List<EnemyAIData> spawned = new List<EnemyAIData>();
@@ -254,12 +256,12 @@ public class LevelManager : MonoBehaviour
 
     public int GetEnemyAttack(Enemy_Type_Enum index)
     {
-        return stMap.enemyAttack * (index == Enemy_Type_Enum.E_Elite ? 2 : 1);
+        return stMap.enemyAttack;
     }
 
     public int GetEnemyHp(Enemy_Type_Enum index)
     {
-        return stMap.enemyHp * (index == Enemy_Type_Enum.E_Elite ? 2 : 1);
+        return stMap.enemyHp;
     }
 
     /// <summary>

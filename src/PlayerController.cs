@@ -287,6 +287,10 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
 
     public void Invincible(float time, bool special)
     {
+        if (special)
+        {
+            MainGameUIManager.Instance.ShowTemporaryBuff(time, "无敌");
+        }
         StartCoroutine(InvincibleYield(time, special));
     }
 
@@ -353,7 +357,10 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
     {
         inputBlock = true;
         DoIdle();
+        CameraFollow.Instance.needSmoothFollowToBossCameraPos = true;
         yield return new WaitForSeconds(delay + 1f);
+        CameraFollow.Instance.needSmoothFollowToBossCameraPos = false;
+        CameraFollow.Instance.isBossTime = true;
         inputBlock = false;
     }
 
@@ -373,6 +380,7 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
         playerAnimator.SetTrigger(Reviceing);
         DataHp = DataMaxHp;
         MainGameUIManager.Instance.UpdateTatget1(1f);
+        MainGameUIManager.Instance.UpdateItemCount();
         LevelManager.Instance.ResumeGame();
         Invincible(3f, false);
     }
