@@ -25,8 +25,8 @@ public class AutoBlack : MonoBehaviour {
 	{
         GetComponent<MeshRenderer>().material.color = col;
 
-        // Exact zero checks rarely pass, so the channels usually go on below zero (drawn as clear)
-        // rather than snapping to clear.
+        // Exact zero checks rarely pass, so a channel usually goes slightly negative before the
+        // colour snaps to clear.
         if (col.r != 0 && col.g != 0 && col.b != 0 && col.a != 0)
         {
 			col = new Color(col.r - speed * Time.deltaTime, col.g - speed * Time.deltaTime, col.b - speed * Time.deltaTime, col.a - speed * Time.deltaTime);

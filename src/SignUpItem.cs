@@ -72,13 +72,13 @@ public class SignUpItem : GameCtrlBase
 		}
 		else
         {
-			GainRewardPopup.OpenGainRewardPopup(new System.Collections.Generic.Dictionary<int, int>() { { stSignUp.rewardid, stSignUp.count } });
-			// The day is saved as claimed as soon as it is granted, as the puzzle reward is, so
-			// quitting with the reward popup open cannot grant it again. The panel's callback
-			// runs first because it advances lastSignUpDay, and UpdateUI then reads that new
-			// value to mark this day as gained.
-			OnRefreshUI();
-			UpdateUI();
+			GainRewardPopup.OpenGainRewardPopup(new System.Collections.Generic.Dictionary<int, int>() { { stSignUp.rewardid, stSignUp.count } }
+			, () => {
+				// The panel's callback runs first because it advances lastSignUpDay, and UpdateUI
+				// then reads that new value to mark this day as gained.
+				OnRefreshUI();
+				UpdateUI();
+			});
         }
 	}
 }
