@@ -106,8 +106,9 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Builds the 3D map, then opens the main menu straight away when coming back from a level;
-    /// otherwise the logo, after the opening story for a player who never reached the main menu.
+    /// Builds the 3D map, then opens the main menu straight away when coming back from a level,
+    /// with the challenge panel over it when coming back from a mini game; otherwise the logo,
+    /// after the opening story for a player who never reached the main menu.
     /// </summary>
     void Start()
     {
@@ -116,6 +117,11 @@ public class UIManager : MonoBehaviour
         if (dontNeedLogo)
         {
             OpenMainMenu();
+            if (MainMenuUIManager.goToChallenge)
+            {
+                MainMenuUIManager.goToChallenge = false;
+                MainMenuUIManager.instance.OpenChallengePanel();
+            }
         }
         else if (playerInfo.lastLoginDay == 0)
         {

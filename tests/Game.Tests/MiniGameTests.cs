@@ -102,8 +102,9 @@ public class MiniGameTests : GameRun
         Assert.True(Shown(panel, "btn_back"));
 
         GameObject.Find("MiniGame1Panel").SendMessage("BackToMenu");
-        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("MainMenuPanel") != null, 10f));
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("ChallengePanel") != null, 10f));
         Assert.Equal("UI", SceneManager.GetActiveScene().name);
+        Assert.False(MainMenuUIManager.goToChallenge);
         Assert.All(UIManager.enemySpawnPool.transform.Cast<Transform>(), t => Assert.False(t.gameObject.activeSelf));
         Assert.Empty(EngineLoop.Errors);
     }
@@ -217,7 +218,7 @@ public class MiniGameTests : GameRun
         GameObject.Find("MiniGame2Panel").SendMessage("GainReward");
         Assert.Equal(cardsBefore + 24, LocalDataService.GetDyRoleByStId(roleId).card);
         GameObject.Find("MiniGame2Panel").SendMessage("BackToMenu");
-        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("MainMenuPanel") != null, 10f));
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("ChallengePanel") != null, 10f));
         Assert.Empty(EngineLoop.Errors);
     }
 
@@ -250,9 +251,7 @@ public class MiniGameTests : GameRun
 
         // A second round: the wrong box ends it lost, with nothing to gain.
         GameObject.Find("MiniGame2Panel").SendMessage("BackToMenu");
-        Assert.True(EngineLoop.RunUntil(() => MainMenuUIManager.instance != null && GameObject.Find("MainMenuPanel") != null, 10f));
-        MainMenuUIManager.instance.OpenChallengePanel();
-        EngineLoop.Run(0.5f);
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("ChallengePanel") != null, 10f));
         GameObject.Find("ChallengePanel").GetComponent<ChallengeUIManager>().Challenge("2");
         Assert.True(EngineLoop.RunUntil(() => GameObject.Find("MiniGame2Panel") != null, 10f));
         EngineLoop.Step();
