@@ -34,7 +34,7 @@ CREATE TABLE playerinfo (
     vip REAL
 );
 INSERT INTO playerinfo (id, sp, coin, diamond, characterid, lastLoginDay, lastSignUpDay, isSignUped, music, sound, shadow, lastRestoreSpTime, lastRestoreSpLeftTime, gameguidestep, uiguidestep, item1, item2, item3, equipment1lv, equipment2lv, equipment3lv, equipment4lv, luckycircleLv, luckycircleExp, chargemoney, firstcharge6, firstcharge12, playDailyAD, vip) VALUES
-    (1, 30, 1000, 100, 1, 0, 0, 0, 1, 1, 1, '', '0', 0, 0, 0, 0, 0, 1, 1, 1, 1, 1, 0, 0, 0, 0, 0, 0);
+    (1, 30, 1000, 100, 1, 0, 0, 0, 1, 1, 1, '', '0', 0, 29, 0, 0, 0, 1, 1, 1, 1, 1, 0, 0, 0, 0, 0, 0);
 
 CREATE TABLE dy_role (
     id INTEGER PRIMARY KEY,

@@ -24,7 +24,7 @@ public class DataTests : GameRun
         PlayerInfo player = LocalDataService.GetPlayerInfo();
         Assert.Equal(1, player.characterid);
         Assert.Equal(1, player.luckycircleLv);
-        Assert.Equal(0, player.gameguidestep + player.uiguidestep);
+        Assert.Equal(0, player.gameguidestep);
         Assert.True(player.sp >= 6 && player.coin > 0 && player.diamond > 0);
         Assert.Equal(Enumerable.Range(1, 8), LocalDataService.GetAllDyRoles().Select(r => r.st_id));
         Assert.Equal(new[] { 1 }, LocalDataService.GetAllDyRoles().Where(r => r.unlock).Select(r => r.st_id));

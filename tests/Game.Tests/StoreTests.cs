@@ -198,12 +198,9 @@ public class StoreTests : GameRun
     }
 
     [Fact]
-    public void StoreAtGuideStep29ShowsStep30WhichIsSavedWhenTappedAway()
+    public void ANewPlayersFirstStoreVisitShowsGuideStep30WhichIsSavedWhenTappedAway()
     {
         BootToMainMenu();
-        OpenStore();
-        Assert.Null(GameObject.Find("GuidePanel"));
-        UIManager.playerInfo.uiguidestep = 29;
         OpenStore();
         UIGuideManager guide = GameObject.Find("GuidePanel").GetComponent<UIGuideManager>();
         Assert.Equal("30", Text(guide, "step"));
@@ -211,6 +208,8 @@ public class StoreTests : GameRun
         guide.CloseGuidePanel();
         EngineLoop.Step();
         Assert.Equal(30, LocalDataService.GetPlayerInfo().uiguidestep);
+        Assert.Null(GameObject.Find("GuidePanel"));
+        OpenStore();
         Assert.Null(GameObject.Find("GuidePanel"));
     }
 }
