@@ -106,14 +106,16 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Builds the 3D map, then opens the main menu straight away when coming back from a level,
-    /// with the challenge panel over it when coming back from a mini game; otherwise the logo,
-    /// after the opening story for a player who never reached the main menu.
+    /// Builds the 3D map, hidden until the map screen shows it, then opens the main menu straight
+    /// away when coming back from a level, with the challenge panel over it when coming back from
+    /// a mini game; otherwise the logo, after the opening story for a player who never reached the
+    /// main menu.
     /// </summary>
     void Start()
     {
         GameAudioManager.PlayBGM("bgm_ui");
         Map3DManager.ShowMap3D();
+        Map3D.SetActive(false);
         if (dontNeedLogo)
         {
             OpenMainMenu();

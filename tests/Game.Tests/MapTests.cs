@@ -103,7 +103,15 @@ public class MapTests : GameRun
     [Fact]
     public void ClickingALevelNodeWalksThereAndOpensItsTargetsWhileALockedOneOnlyWiggles()
     {
-        Boot();
+        // Under the main menu the map is hidden: a touch where level 1's node sits does nothing.
+        BootToMainMenu();
+        MainMenuUIManager.instance.CloseMask();
+        Camera mapCamera = UIManager.instance.Map3D.GetComponentInChildren<Camera>(true);
+        Input.Click(mapCamera.WorldToScreenPoint(Map3DManager.instance.maps[0].GetComponentInChildren<Collider>(true).bounds.center));
+        EngineLoop.Step();
+        Assert.False(Map3DManager.instance.cameraIsLooking);
+        Assert.Empty(EngineLoop.Errors);
+
         SaveMap(2, 0);
         SaveMap(3, 0);
         OpenMap();

@@ -12,7 +12,8 @@ public class UISceneTests : GameRun
     {
         Boot();
         Story story = GameObject.Find("Story").GetComponent<Story>();
-        Assert.NotNull(GameObject.Find("Map"));
+        Assert.NotNull(Map3DManager.instance);
+        Assert.False(UIManager.instance.Map3D.activeSelf);
         for (int i = 0; i < 10; i++)
         {
             story.OpenningStoryAnimation();
