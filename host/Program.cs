@@ -82,9 +82,12 @@ public static class Program
         return true;
     }
 
+    /// <summary>The named active object; NAME#N is the Nth active one of that name, in hierarchy order.</summary>
     static GameObject Find(string name)
     {
-        GameObject target = GameObject.Find(name);
+        string[] parts = name.Split('#');
+        GameObject target = parts.Length < 2 ? GameObject.Find(name) : EngineLoop.AllObjects()
+            .Where(g => g.name == parts[0] && g.activeInHierarchy).ElementAtOrDefault(int.Parse(parts[1]) - 1);
         if (target == null) Console.WriteLine("? no active object " + name);
         return target;
     }
