@@ -89,6 +89,16 @@ public class EnemyAIData : MonoBehaviour
 
     public float MSpeedX => m_SpeedX;
 
+    private float baseAttackDistance;
+
+    private float baseAttackSpeed;
+
+    private void Awake()
+    {
+        baseAttackDistance = attackDistance;
+        baseAttackSpeed = attackSpeed;
+    }
+
     /// <summary>
     /// Resets emission on materials already collected, then gathers them again in OnInit; each call
     /// appends the renderer materials to the list once more.
@@ -146,21 +156,21 @@ public class EnemyAIData : MonoBehaviour
     }
 
     /// <summary>
-    /// Randomises range and attack speed per spawn. Melee range changes by ±0.25; ranged range only
-    /// grows, by 0.25 to 0.5, so with the default 2 it ends between 2.25 and 2.5. Both values add
-    /// up over repeated Builds.
+    /// Randomises range and attack speed per spawn, around the values the enemy was made with.
+    /// Melee range changes by ±0.25; ranged range only grows, by 0.25 to 0.5, so with the default 2
+    /// it ends between 2.25 and 2.5, however often it is built.
     /// </summary>
     private void RandomData()
     {
         if (attackType == Enemy_AttackType_Enum.enemy_attacktype_melee)
         {
-            attackDistance += UnityEngine.Random.Range(-0.25f, 0.25f);
+            attackDistance = baseAttackDistance + UnityEngine.Random.Range(-0.25f, 0.25f);
         }
         else
         {
-            attackDistance += UnityEngine.Random.Range(0.25f, 0.5f);
+            attackDistance = baseAttackDistance + UnityEngine.Random.Range(0.25f, 0.5f);
         }
-        attackSpeed += UnityEngine.Random.Range(-0.15f, 0.15f);
+        attackSpeed = baseAttackSpeed + UnityEngine.Random.Range(-0.15f, 0.15f);
     }
 
     private IEnumerator OnInit()
@@ -381,8 +391,9 @@ public class EnemyAIData : MonoBehaviour
         }
         if (DataHp - damage >= DataMaxHp)
         {
+            int healed = DataHp - DataMaxHp;
             DataHp = DataMaxHp;
-            return damage;
+            return healed;
         }
         DataHp -= damage;
         return damage;

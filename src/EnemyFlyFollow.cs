@@ -55,10 +55,11 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage {
 
     /// <summary>
     /// Restores a pooled instance to a live state. It undoes what DeadYield and OnWrap changed:
-    /// dead flag, layer, animator, controller, and gravity.
+    /// dead flag, layer, animator, controller, gravity and the special AI.
     /// </summary>
     public void Build() {
         m_EnemyAIData.isDead = false;
+        m_EnemySpeicalAI.enabled = true;
         gameObject.layer = LayerMask.NameToLayer("Enemy");
         m_EnemyControll.MAnimator.enabled = true;
         m_EnemyControll.enabled = true;

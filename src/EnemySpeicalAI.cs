@@ -46,6 +46,8 @@ public class EnemySpeicalAI : MonoBehaviour {
 
 		// Only Patrol2 turns the shield back on, so it is cleared here for every other mode.
 		enemyGroundAI.enemyShield.SetActive(false);
+		// Likewise only the hidden modes keep the body kinematic.
+		enemyGroundAI.m_EnemyControll.MRigidbody.isKinematic = false;
 
 		switch (enemySpeicalAI) {
 		case Enemy_Speical_AI.Enemy_SpeicalAI_Normal:
@@ -166,8 +168,8 @@ public class EnemySpeicalAI : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Updates nothing before the game starts, during the guide, or after the enemy has been
-	/// revealed.
+	/// Updates nothing before the game starts, during the guide, after the enemy has been
+	/// revealed, or for a flyer, which has no ground AI to hide.
 	/// </summary>
 	protected virtual void Update() {
 		if (!LevelManager.gameIsBegin) {
@@ -176,7 +178,7 @@ public class EnemySpeicalAI : MonoBehaviour {
 		if (GameGuideManager.isGuiding) {
 			return;
 		}
-		if (isSpawned) {
+		if (isSpawned || enemyGroundAI == null) {
 			return;
 		}
 		if (PlayerController.curPlayer != null && enemyGroundAI) {
@@ -196,9 +198,9 @@ public class EnemySpeicalAI : MonoBehaviour {
 		if (PlayerController.curPlayer == null) {
 			return;
 		}
-		// The first call after init hides a still-visible enemy, and every later call sees the
-		// renderer off and skips this.
-		if (enemyGroundAI.m_EnemyAIData.skinnedMeshRenderers[0].enabled) {
+		// The first call after init hides a still-visible enemy. Later calls see the renderer off,
+		// or the body no longer kinematic once an in-air reveal has begun, and skip this.
+		if (enemyGroundAI.m_EnemyAIData.skinnedMeshRenderers[0].enabled && enemyGroundAI.m_EnemyControll.MRigidbody.isKinematic) {
 			SetToReadyState();
 		}
 		if (enemySpeicalAI == Enemy_Speical_AI.Enemy_SpeicalAI_Trigger) {

@@ -89,6 +89,22 @@ public class EnemyTests : GameRun
         Assert.True(EngineLoop.RunUntil(() => Out("EnemyBulletFollow").Length > 0, 3f));
         Assert.True(Vector2.Distance(enemy.position, hero.transform.position) < gap);
         Assert.True(EngineLoop.RunUntil(() => hero.DataHp < maxHp, 3f));
+
+        // Killed and built again several times, the copy patrols again, here placed in trigger
+        // mode, with its range drawn afresh from the view's 3.
+        ai.Dead();
+        Assert.True(EngineLoop.RunUntil(() => !UIManager.enemySpawnPool.IsSpawned(enemy), 4f));
+        for (int i = 0; i < 4; i++)
+        {
+            UIManager.enemySpawnPool.Despawn(Spawn("Enemy2", 20f, 2f, Enemy_Speical_AI.Enemy_SpeicalAI_Normal, Enemy_Speical_AI_Type.Enemy_SpeicalAI_Normal));
+        }
+        Assert.Same(enemy, Spawn("Enemy2", 20f, 2f, Enemy_Speical_AI.Enemy_SpeicalAI_Trigger, Enemy_Speical_AI_Type.Enemy_SpeicalAI_Normal));
+        Assert.InRange(enemy.GetComponent<EnemyAIData>().attackDistance, 3.25f, 3.5f);
+        Assert.True(enemy.GetComponent<EnemySpeicalAI>().enabled);
+        float x = enemy.position.x;
+        EngineLoop.Run(1f);
+        Assert.Equal(Enemy_AIR_AI.air_ai_patrol, ai.enemyAI);
+        Assert.NotEqual(x, enemy.position.x, 2);
         Assert.Empty(EngineLoop.Errors);
     }
 
@@ -135,6 +151,24 @@ public class EnemyTests : GameRun
         Assert.Contains(ai.m_EnemyAIData, LevelManager.Instance.enemies);
         EngineLoop.Step();
         Assert.True(birth == null);
+
+        // One in the air drops once the hero passes below, and lands though the hero walks on.
+        Transform faller = Spawn("Enemy1", 10f, 0f, Enemy_Speical_AI.Enemy_SpeicalAI_InTheAir, Enemy_Speical_AI_Type.Enemy_SpeicalAI_Normal);
+        EngineLoop.Run(0.2f);
+        hero.transform.position = new Vector3(10f, 0f, 0f);
+        EngineLoop.Run(0.1f);
+        hero.transform.position = Vector3.zero;
+        EngineLoop.Run(2f);
+        Assert.Equal(0f, faller.position.y, 1);
+        Assert.True(faller.GetComponent<EnemyAIData>().skinnedMeshRenderers[0].enabled);
+
+        // A hidden one back in the pool unrevealed falls when next placed in the open.
+        Transform hidden = Spawn("Enemy1", 20f, 0f, Enemy_Speical_AI.Enemy_SpeicalAI_Trigger, Enemy_Speical_AI_Type.Enemy_SpeicalAI_Normal);
+        EngineLoop.Run(0.3f);
+        UIManager.enemySpawnPool.Despawn(hidden);
+        Assert.Same(hidden, Spawn("Enemy1", 20f, 1f, Enemy_Speical_AI.Enemy_SpeicalAI_Normal, Enemy_Speical_AI_Type.Enemy_SpeicalAI_Normal));
+        EngineLoop.Run(1f);
+        Assert.Equal(0f, hidden.position.y, 1);
         Assert.Empty(EngineLoop.Errors);
     }
 
