@@ -8,6 +8,7 @@ public class AutoBlack : MonoBehaviour {
 	
 	private MeshRenderer myauto;
 	private Color col;
+	private Color startCol;
 	
 	void OnEnable()
 	{
@@ -18,16 +19,19 @@ public class AutoBlack : MonoBehaviour {
 			col = GetComponent<MeshRenderer>().material.color;
         
 			GetComponent<MeshRenderer>().material.color = col;
+			startCol = col;
 		}
+		// A reused object fades again from its first colour.
+		col = startCol;
 	}
 	
 	void Update ()
 	{
         GetComponent<MeshRenderer>().material.color = col;
 
-        // Exact zero checks rarely pass, so a channel usually goes slightly negative before the
-        // colour snaps to clear.
-        if (col.r != 0 && col.g != 0 && col.b != 0 && col.a != 0)
+        // Fades while any channel is above zero; one that passes below zero is drawn as zero, and
+        // once none is left the colour snaps to clear.
+        if (col.r > 0 || col.g > 0 || col.b > 0 || col.a > 0)
         {
 			col = new Color(col.r - speed * Time.deltaTime, col.g - speed * Time.deltaTime, col.b - speed * Time.deltaTime, col.a - speed * Time.deltaTime);
 		}

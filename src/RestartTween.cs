@@ -77,4 +77,11 @@ public class RestartTween : MonoBehaviour {
          // Setting the flag lets the next Update start the cycle again.
          t = true;
 	}
+
+	// Deactivation stops the waiting coroutine, so the cycle starts again once enabled.
+	void OnDisable()
+	{
+		StopAllCoroutines();
+		t = true;
+	}
 }

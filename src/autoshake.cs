@@ -33,14 +33,15 @@ public class autoshake : MonoBehaviour {
 	IEnumerator shake()
 	{
 		 yield return new WaitForSeconds(Delay);
-         // Runs DurTime times 10 steps 1/100 of DurTime apart, so it covers only about a tenth of
-         // DurTime; strength is measured from Start, not from the end of Delay.
+         // Runs DurTime times 10 steps a tenth of a second apart, so it lasts DurTime; strength
+         // falls from the end of Delay.
+         atime = Time.time;
          for (int i = 0; i < Mathf.Round(DurTime * 10f); i++)
          {
              RangeX = (Random.Range(PowerX / -2f, PowerX / 2f) * (DurTime - (Time.time - atime)));
              RangeY = (Random.Range(PowerY / -2f, PowerY / 2f) * (DurTime - (Time.time - atime)));
              transform.localPosition = new Vector3(RangeX, RangeY, 0f);
-             yield return new WaitForSeconds(DurTime / 100f);
+             yield return new WaitForSeconds(0.1f);
          }
          // Assumes the resting local position is zero.
          transform.localPosition = Vector3.zero;

@@ -42,6 +42,13 @@ public class EffectTests : GameRun
         Assert.True(shown.activeSelf);
         Assert.False(hidden.activeSelf);
         Assert.Equal(Vector3.one, tween.transform.localScale);
+
+        // Hidden while it waits and shown again, it goes on replaying.
+        fx.SetActive(false);
+        EngineLoop.Run(0.5f);
+        fx.SetActive(true);
+        EngineLoop.Run(2.1f);
+        Assert.InRange(tween.transform.localScale.x, 0f, 0.5f);
     }
 
     [Fact]
@@ -162,16 +169,25 @@ public class EffectTests : GameRun
         GameObject fx = Off("fx");
         fx.transform.localPosition = new Vector3(1, 1, 0);
         autoshake shake = fx.AddComponent<autoshake>();
-        shake.Delay = 0.5f;
+        shake.Delay = 1;
         shake.PowerX = shake.PowerY = 1;
         shake.DurTime = 1;
         fx.SetActive(true);
 
-        EngineLoop.Run(0.4f);
+        EngineLoop.Run(0.9f);
         Assert.Equal(new Vector3(1, 1, 0), fx.transform.localPosition);
         EngineLoop.Run(0.2f);
         Assert.InRange(fx.transform.localPosition.x, -0.5f, 0.5f);
         Assert.InRange(fx.transform.localPosition.y, -0.5f, 0.5f);
+        // It shakes for its whole second, more weakly towards the end.
+        EngineLoop.Run(0.5f);
+        for (int i = 0; i < 3; i++)
+        {
+            EngineLoop.Run(0.1f);
+            Assert.NotEqual(Vector3.zero, fx.transform.localPosition);
+            Assert.InRange(fx.transform.localPosition.x, -0.2f, 0.2f);
+            Assert.InRange(fx.transform.localPosition.y, -0.2f, 0.2f);
+        }
         EngineLoop.Run(0.2f);
         Assert.Equal(Vector3.zero, fx.transform.localPosition);
     }
