@@ -38,11 +38,10 @@ public class MiniGame1EnemyGroundAI : MiniGame1EnemyCtrl {
 			transform.localPosition += Vector3.right * speed * (int)m_EnemyControll.MDirection * Time.timeScale;
 		}
 		
-		// Turns round at a ledge edge. The right-hand test does not require ground below, so while
-		// airborne a rightward enemy keeps flipping.
+		// Turns round at a ledge edge, on either side only while grounded.
 		if ((m_EnemyControll.m_ColliderBelow && m_EnemyControll.MDirection == Enemy_Direction.enemy_dir_left && 
 			!m_EnemyControll.m_ColliderLeftBelow)
-		    ||(m_EnemyControll.MDirection == Enemy_Direction.enemy_dir_right && 
+		    ||(m_EnemyControll.m_ColliderBelow && m_EnemyControll.MDirection == Enemy_Direction.enemy_dir_right && 
 		   !m_EnemyControll.m_ColliderRightBelow)) {
 			// Negating works because left and right are stored as opposite integers.
 			m_EnemyControll.MDirection = (Enemy_Direction)(-(int)m_EnemyControll.MDirection);

@@ -43,7 +43,7 @@ public class MiniGameEnemyTag : MonoBehaviour
         // Stops following so the tween can move the tag.
         stop = true;
         this.score = score;
-        tp.from = transform.position;
+        tp.from = transform.localPosition;
         tp.to = MiniGame1UIManager.Instance["score"].target.transform.position * (float)Screen.height / 2f;
         tp.ResetToBeginning();
         tp.PlayForward();

@@ -123,9 +123,13 @@ public class MiniGameTests : GameRun
         MiniGameEnemyTag tag = air.tip;
         Assert.Equal("+20", tag.label.text);
         int owed = game.airEnemyCount;
+        Vector3 at = tag.transform.localPosition;
         Assert.True(Click(air));
         Assert.Equal(owed + 1, game.airEnemyCount);
         Assert.Equal(0, game.score);
+        // The tag flies from where it was shown, not from the screen's centre.
+        EngineLoop.Step();
+        Assert.InRange(Vector3.Distance(at, tag.transform.localPosition), 0f, 50f);
         EngineLoop.Run(0.6f);
         Assert.Equal(20, game.score);
         Assert.Equal("20", Text(panel, "score"));
