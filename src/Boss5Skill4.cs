@@ -26,6 +26,7 @@ public class Boss5Skill4 : MonoBehaviour
         if (collider.tag.Equals("Player") && !damageIsDone && !PlayerController.curPlayer.invincible &&
             !PlayerController.curPlayer.specialInvincible)
         {
+            damageIsDone = true;
             PlayerController.curPlayer.TakeDamage(gameObject,
                 LevelManager.Instance.boss.Data.Attack, DAMAGE_TYPE_ENUM.damage_type_normal, 0, true);
 

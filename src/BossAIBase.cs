@@ -179,7 +179,7 @@ public class BossAIBase : MonoBehaviour, ITakeDamage {
                 this.transform.localPosition = this.transform.localPosition + new Vector3(-movementSpeed * movementRate, 0f, 0f);
             }
         }
-        if (currentDirection == Boss_Direction_Enum.Boss_Direction_Right) {
+        else if (currentDirection == Boss_Direction_Enum.Boss_Direction_Right) {
             if (enemyControll.m_ColliderRight) {
                 TurnAround();
             }
