@@ -25,6 +25,9 @@ public class MainMenuUIManager: GameCtrlBase
 
     public UIPanel mask;
 
+    // The mask fade now running, so the other fade can stop it.
+    private Coroutine maskFade;
+
     public static GameObject OpenMainMenuPanel(GameObject parent)
     {
         GameObject panel = NGUITools.AddChild(parent, Resources.Load<GameObject>("UIPrefabs/MainMenu/MainMenuPanel"));
@@ -128,7 +131,7 @@ public class MainMenuUIManager: GameCtrlBase
                 player.ShowUp();
 
                 // Mask 动画
-                StartCoroutine(MaskFadeInYield());
+                maskFade = StartCoroutine(MaskFadeInYield());
             }
 
             // 刷界面
@@ -917,14 +920,17 @@ public class MainMenuUIManager: GameCtrlBase
         player.ShowUp();
 
         // Mask 动画
-        StartCoroutine(MaskFadeInYield());
+        maskFade = StartCoroutine(MaskFadeInYield());
     }
 
     public IEnumerator MaskFadeInYield()
     {
         // Each fade stops the other first, so the mask does not fade in and out at once. The rate
         // is about 4.66 alpha per second, which reaches 0.7 in about 0.15 s.
-        StopCoroutine(MaskFadeOutYield());
+        if (maskFade != null)
+        {
+            StopCoroutine(maskFade);
+        }
         float currentAlpha = mask.alpha;
 
         while (currentAlpha < 0.7f)
@@ -939,12 +945,15 @@ public class MainMenuUIManager: GameCtrlBase
 
     public void MaskFadeOut()
     {
-        StartCoroutine(MaskFadeOutYield());
+        maskFade = StartCoroutine(MaskFadeOutYield());
     }
 
     public IEnumerator MaskFadeOutYield()
     {
-        StopCoroutine(MaskFadeInYield());
+        if (maskFade != null)
+        {
+            StopCoroutine(maskFade);
+        }
         float currentAlpha = mask.alpha;
         while (currentAlpha > 0f)
         {
