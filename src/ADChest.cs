@@ -182,5 +182,7 @@ public class ADChest : MonoBehaviour
         curRigidbody.velocity = Vector3.zero;
         //层级
         gameObject.layer = LayerMask.NameToLayer("SceneObject");
+        //触发碰撞体
+        boxCollider[1].enabled = false;
     }
 }
